@@ -194,7 +194,7 @@ public class SelectionArea : MonoBehaviour
         for (int i=CardsInSelection.Count-1; i>=0; i--)
         {
             Card _single = CardsInSelection[i];
-            if (_single.Info.CardType == CARD_TYPE.DOTWEEN_FROM_OUTSIDE)
+            if (_single.Info.CardType == CardType.Card)
             {
                 _single.Obstacle = string.Empty;
                 _single.MoveBackToDeck();

@@ -304,7 +304,7 @@ public class CardBoard : MonoBehaviour {
 		}
 		return false;
 	}
-	public Card AddCard(CardPosition _positon, CardType _cardtype, int cardNumber, Naipe naipe, bool _Fliped, string _Obstacle,bool _Fixed=false) {
+	public Card AddCard(CardPosition _positon, CardType _cardtype, int cardNumber, Naipe naipe, bool _Fliped=false, string _Obstacle="",bool _Fixed=false) {
 		Card newCard;
 		if (instance.EditorMode) {
 			newCard = ((GameObject)Instantiate(Resources.Load("prefabs/CardBoard/Card"))).GetComponent<Card>();

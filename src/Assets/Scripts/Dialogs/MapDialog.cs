@@ -73,7 +73,7 @@ public class MapDialog : MonoBehaviour {
 		}
 	}
 
-	public void Show (string _DialogTag, MapDialogInfo[] _Dialogs) {
+	public void Show (string _DialogTag, params MapDialogInfo[] _Dialogs) {
 		FoundItemToChar = string.Empty;
 		UnlockItem = string.Empty;
 		FoundItemToBook = string.Empty;

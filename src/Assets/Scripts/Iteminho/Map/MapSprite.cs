@@ -13,7 +13,7 @@ public class MapSprite : MonoBehaviour {
 		
 	}
 
-	public void Spawn(Vector3 _Pos, string _ItemFound, Action _OnComplete, Action _OnComplete2 = null, GameObject OrigemPos = null){
+	public void Spawn(Vector3 _Pos, string _ItemFound, Action _OnComplete = null, Action _OnComplete2 = null, GameObject OrigemPos = null){
 		gameObject.SetActive(true);
 
 		if (OrigemPos != null) transform.position = OrigemPos.transform.position;

@@ -187,7 +187,7 @@ public class CardBoardSave
             }
 
             //Embaralha
-            Utils.Shuffle(Deck, rng);
+            Utils.Shuffle(CardBoard.instance.Deck, rng);
 
             CardBoard.instance.AlignCardsDeck();
         }

@@ -1,0 +1,11 @@
+public enum BoosterType
+{
+	Shuffle,
+	ExtraCards,
+	ExtraSlot,
+	Joker,
+	Undo,
+	CrystalBall,
+	Sword,
+	Cannon
+}

@@ -1,0 +1,7 @@
+public enum CardPosition {
+    Deck,
+    Mesa,
+    DeckVirado,
+    DeckVirado2,
+    DeckPowerUps
+}

@@ -1,0 +1,12 @@
+public enum GameLanguage {
+    AutoDetect,
+    English,
+    Frech,
+    German,
+    Portuguese,
+    Spanish,
+    Italian,
+    Dutch,
+    Polish,
+    Czech
+}

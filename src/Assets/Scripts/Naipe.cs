@@ -1,0 +1,6 @@
+public enum Naipe {
+    Club,
+    Diamond,
+    Heart,
+    Spade
+}

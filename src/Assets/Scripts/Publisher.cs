@@ -1,0 +1,10 @@
+public enum Publisher {
+    Default, // Prefabs/formExtras
+    IWIN,
+    BigFish,
+    MacAppStore,
+    MacGameStore,
+    IOS,
+    AndroidGoogle,
+    AndroidAmazon
+}

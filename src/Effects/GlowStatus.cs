@@ -1,0 +1,4 @@
+public enum GlowStatus {
+	Indo,
+	Vindo
+}

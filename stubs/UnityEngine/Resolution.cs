@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine (UnityEngine): a display mode.
+namespace UnityEngine
+{
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+        public int refreshRate;
+
+        public Resolution(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            refreshRate = 60;
+        }
+    }
+}
