@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Pulsa a escala enquanto estiver enabled
+// Pulsa a escala (em volta da escala original) enquanto estiver enabled
 public class ScaleUpDown : MonoBehaviour {
 	public float Amount = 0.05f;
 	public float Speed = 4f;
@@ -8,9 +8,8 @@ public class ScaleUpDown : MonoBehaviour {
 	private Vector3 _scale;
 	private float _time;
 
-	void OnEnable () {
+	void Awake () {
 		_scale = transform.localScale;
-		_time = 0f;
 	}
 
 	void Update () {
