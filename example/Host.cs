@@ -207,6 +207,9 @@ public static class Host
         TextMeshPro text = go.GetComponent<TextMeshPro>();
         if (text != null && !string.IsNullOrEmpty(text.text))
             line.Append(" text \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+        Renderer renderer = go.GetComponent<Renderer>();
+        if (renderer != null && !renderer.enabled)
+            line.Append(" hidden");
         Console.WriteLine(line.ToString());
 
         for (int i = 0; i < go.transform.childCount; i++)

@@ -32,7 +32,7 @@ public static class EditorScene
         Build.Button(Build.Obj("Table", null, 0, 0, 100), editorGo, "", "TableDown", "SelectionRelease");
         GameObject areaGo = Build.Obj("SelectionArea", null, 0, 0, -50);
         SelectionArea area = areaGo.AddComponent<SelectionArea>();
-        Build.Box(areaGo, 0, 0);
+        Build.Box(areaGo, 0, 0).enabled = false; // LevelEditor switches it on while a rectangle is drawn
         Build.Button(areaGo, editorGo, "", "SelectionDown", "SelectionRelease");
 
         // The toolbar of the level.

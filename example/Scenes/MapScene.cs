@@ -108,7 +108,7 @@ public static class MapScene
         item.labelName.gameObject.AddComponent<TextContainer>().width = 200;
         item.labelQtde = Build.Obj<TextMeshPro>("labelQtde", go, 260, 0);
         TextMeshPro allFound = Build.Obj<TextMeshPro>("allFound", go, 150, 0);
-        allFound.text = I2.Loc.LocalizationManager.GetTermTranslation("allfound") ?? "All found!";
+        allFound.text = "All found!";
         item.allFound = allFound.gameObject;
         item.allFound.SetActive(false);
         item.Glow = Build.Obj<tk2dSlicedSprite>("Glow", go, 150, 0, 1);
