@@ -27,6 +27,7 @@ public static class Host
         EngineHost.DebugBuild = debug;
         pressed = null;
         quit = false;
+        Utils.ModalDialogs.Clear(); // the game's list of open dialogs outlives the old world's objects
 
         Scenes.RegisterAll();
         if (!hooked)
@@ -136,6 +137,8 @@ public static class Host
                 if (arg.Length > 0)
                 {
                     if ((go = Find(arg)) == null) return;
+                    if (!go.activeInHierarchy)
+                        Console.WriteLine(go.name + " inactive");
                     Dump(go, 0);
                 }
                 else
@@ -164,9 +167,14 @@ public static class Host
         return go;
     }
 
+    // Says why a press on the button does nothing, if it does nothing.
     static void Blocked(tk2dUIItem item)
     {
-        if (!tk2dUIManager.Instance.enabled)
+        if (!item.gameObject.activeInHierarchy)
+            Console.WriteLine(item.name + " inactive: ignored");
+        else if (!item.enabled)
+            Console.WriteLine(item.name + " disabled: ignored");
+        else if (!tk2dUIManager.Instance.enabled)
             Console.WriteLine("ui blocked: " + item.name + " ignored");
     }
 

@@ -7,20 +7,21 @@ using UnityEngine;
 
 public static class LevelScene
 {
-    // A card's collider in world units: in the layouts a card covers those it overlaps with a higher z.
-    public const float CardWidth = 90f, CardHeight = 120f;
+    // A card's collider in world units: a card covers the cards its box overlaps that have a higher z. The layouts
+    // put the next row 50 aside and 60 down (covering), the same row 100 apart, two rows 120 apart (not covering).
+    public const float CardWidth = 90f, CardHeight = 110f;
 
     // The eight boosters of the bar: type, sprite (also the term of its name), prices for 1, 2 and 5.
     static readonly object[][] Boosters =
     {
-        new object[] { BoosterType.Shuffle, "booster_shuffle", 150, 280, 650 },
-        new object[] { BoosterType.ExtraCards, "booster_extracards", 200, 380, 900 },
-        new object[] { BoosterType.ExtraSlot, "booster_extraslot", 300, 550, 1300 },
-        new object[] { BoosterType.Joker, "booster_joker", 250, 450, 1100 },
-        new object[] { BoosterType.Undo, "booster_undo", 100, 180, 400 },
-        new object[] { BoosterType.CrystalBall, "booster_crystalball", 150, 280, 650 },
-        new object[] { BoosterType.Sword, "booster_sword", 200, 380, 900 },
-        new object[] { BoosterType.Cannon, "booster_cannon", 300, 550, 1300 },
+        new object[] { BoosterType.Shuffle, "shuffle", 150, 280, 650 },
+        new object[] { BoosterType.ExtraCards, "extracards", 200, 380, 900 },
+        new object[] { BoosterType.ExtraSlot, "extraslot", 300, 550, 1300 },
+        new object[] { BoosterType.Joker, "joker", 250, 450, 1100 },
+        new object[] { BoosterType.Undo, "undo", 100, 180, 400 },
+        new object[] { BoosterType.CrystalBall, "crystalball", 150, 280, 650 },
+        new object[] { BoosterType.Sword, "sword", 200, 380, 900 },
+        new object[] { BoosterType.Cannon, "cannon", 300, 550, 1300 },
     };
 
     public static void Register()
@@ -144,7 +145,7 @@ public static class LevelScene
             booster.Booster = (BoosterType)b[0];
             booster.sprite = sprite;
             booster.info = sprite + "_info";
-            booster.useinfo = sprite + "_use";
+            booster.useinfo = sprite + "_useinfo";
             booster.Price = (int)b[2];
             booster.Price2X = (int)b[3];
             booster.Price5X = (int)b[4];

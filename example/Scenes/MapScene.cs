@@ -65,14 +65,14 @@ public static class MapScene
         MapDialogs dialogs = Build.Obj<MapDialogs>("MapDialogs");
         dialogs.Book = book;
 
-        dialogs.MapDialog = Build.Obj<MapDialog>("MapDialog", dialogs.gameObject, 0, 0, -550);
+        dialogs.MapDialog = Build.Obj<MapDialog>("MapDialog", null, 0, 0, -550);
         GameObject d = dialogs.MapDialog.gameObject;
         dialogs.MapDialog.Char1 = Build.Obj<tk2dSprite>("Char1", d, -400, 0);
         dialogs.MapDialog.Char2 = Build.Obj<tk2dSprite>("Char2", d, 400, 0);
         dialogs.MapDialog.btOk = Build.Button(Build.Obj("btOk", d, 300, -250, -1), d, "Close").gameObject;
         d.SetActive(false);
 
-        dialogs.formMapHelp = Build.Obj<formMapHelp>("formMapHelp", dialogs.gameObject, 0, 0, -500);
+        dialogs.formMapHelp = Build.Obj<formMapHelp>("formMapHelp", null, 0, 0, -500);
         GameObject h = dialogs.formMapHelp.gameObject;
         Build.Button(Build.Obj("Black", h, 0, 0, 1), h, "Close");
         h.SetActive(false);

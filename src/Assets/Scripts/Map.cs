@@ -78,7 +78,7 @@ public class Map : MonoBehaviour
     public void Book()
     {
         if (MapDialogs.instance.formMapHelp.gameObject.activeSelf)
-            MapDialogs.instance.formMapHelp.Close();
+            MapDialogs.instance.formMapHelp.Close(true);
 
         Utils.ShowDialog(formBook);
     }
