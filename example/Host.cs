@@ -85,7 +85,7 @@ public static class Host
                 MoveMouseTo(go);
                 EngineHost.MouseDown(0);
                 tk2dUIItem item = go.GetComponent<tk2dUIItem>();
-                if (item != null)
+                if (item != null && Hittable(go))
                 {
                     Blocked(item);
                     item.SimulateClick();
@@ -98,7 +98,7 @@ public static class Host
                 if ((go = Find(arg)) == null) return;
                 MoveMouseTo(go);
                 EngineHost.MouseDown(0);
-                pressed = go.GetComponent<tk2dUIItem>();
+                pressed = Hittable(go) ? go.GetComponent<tk2dUIItem>() : null;
                 if (pressed != null)
                 {
                     Blocked(pressed);
@@ -167,6 +167,16 @@ public static class Host
         return go;
     }
 
+    // The mouse hits no object whose collider is switched off (an empty slot of the players list).
+    static bool Hittable(GameObject go)
+    {
+        Collider collider = go.GetComponent<Collider>();
+        if (collider == null || collider.enabled)
+            return true;
+        Console.WriteLine(go.name + " collider off: ignored");
+        return false;
+    }
+
     // Says why a press on the button does nothing, if it does nothing.
     static void Blocked(tk2dUIItem item)
     {
@@ -211,8 +221,12 @@ public static class Host
             line.Append(string.Format(CultureInfo.InvariantCulture, " rot {0:0.##}", rz));
         tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
         if (sprite != null && sprite.CurrentSprite != null && !string.IsNullOrEmpty(sprite.CurrentSprite.name))
+        {
             line.Append(" sprite ").Append(sprite.CurrentSprite.name);
-        TextMeshPro text = go.GetComponent<TextMeshPro>();
+            if (sprite.Collection != null)
+                line.Append(" of ").Append(sprite.Collection.name); // the card front's collection (Card1, Card2)
+        }
+        TMP_Text text = go.GetComponent<TMP_Text>();
         if (text != null && !string.IsNullOrEmpty(text.text))
             line.Append(" text \"").Append(text.text.Replace("\n", "\\n")).Append('"');
         Renderer renderer = go.GetComponent<Renderer>();

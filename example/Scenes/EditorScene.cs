@@ -60,8 +60,9 @@ public static class EditorScene
         for (int i = 0; i < subLevels.Length; i++)
         {
             GameObject round = Build.Obj("Round" + (i + 1), rounds, i * 40);
-            round.AddComponent<tk2dSlicedSprite>();
-            round.AddComponent<EditorLoadSubLevel>().SubLevel = subLevels[i];
+            EditorLoadSubLevel sub = round.AddComponent<EditorLoadSubLevel>();
+            sub.Button = round.AddComponent<tk2dSlicedSprite>();
+            sub.SubLevel = subLevels[i];
             Build.Button(round, null, "SubButtonClick");
         }
 

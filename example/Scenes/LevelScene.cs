@@ -9,7 +9,8 @@ public static class LevelScene
 {
     // A card's collider in world units: a card covers the cards its box overlaps that have a higher z. The layouts
     // put the next row 50 aside and 60 down (covering), the same row 100 apart, two rows 120 apart (not covering).
-    public const float CardWidth = 90f, CardHeight = 110f;
+    // In depth a card reaches the next layer (rows and stacked deck cards are 1 apart in z).
+    public const float CardWidth = 90f, CardHeight = 110f, CardDepth = 1.5f;
 
     // The eight boosters of the bar: type, sprite (also the term of its name), prices for 1, 2 and 5.
     static readonly object[][] Boosters =
@@ -122,8 +123,9 @@ public static class LevelScene
     {
         tk2dSprite star = Build.Obj<tk2dSprite>(name, parent, x, -30);
         star.SetSprite("skull_star.disable");
-        Build.Obj<tk2dSprite>("BigStar", star.gameObject).SetSprite("skull_star.big");
-        star.transform.GetChild(0).gameObject.SetActive(false);
+        tk2dSprite big = Build.Obj<tk2dSprite>("BigStar", star.gameObject);
+        big.SetSprite("skull_star.big");
+        big.gameObject.SetActive(false);
         return star;
     }
 
@@ -273,7 +275,7 @@ public static class LevelScene
     {
         GameObject go = Build.Obj("Card");
         go.tag = "Card";
-        Build.Box(go, CardWidth, CardHeight);
+        Build.Box(go, CardWidth, CardHeight, CardDepth);
         Card card = go.AddComponent<Card>();
         Build.Button(go, null, "Click", "CardDown", "CardRelease");
         go.AddComponent<tk2dUIDragItemGrid>();
@@ -312,7 +314,7 @@ public static class LevelScene
     static GameObject ExplodePrefab()
     {
         GameObject go = Build.Obj("Explode");
-        Build.Box(go, CardWidth * 2.5f, CardHeight * 2.5f);
+        Build.Box(go, CardWidth * 2.5f, CardHeight * 2.5f, 2000);
         go.AddComponent<BombExplode>();
         return go;
     }
@@ -322,7 +324,7 @@ public static class LevelScene
     {
         GameObject go = Build.Obj<tk2dSprite>("Rocket").gameObject;
         go.GetComponent<tk2dSprite>().SetSprite("rocket");
-        Build.Box(go, 40, 40);
+        Build.Box(go, 40, 40, 2000);
         go.AddComponent<RocketExplode>();
         return go;
     }

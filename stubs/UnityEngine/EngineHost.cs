@@ -183,13 +183,11 @@ namespace UnityEngine
         // Names from a root joined by '/', or a name only one active object has.
         public static GameObject Find(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
-            foreach (GameObject root in Roots)
-            {
-                if (root.name != parts[0]) continue;
-                Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-                if (t != null) return t.gameObject;
-            }
+            string[] parts = path.Split('/');
+            GameObject found = Named(Roots, parts[0]);
+            for (int i = 1; found != null && i < parts.Length; i++)
+                found = Named(found.transform.Cast<Transform>().Select(t => t.gameObject), parts[i]);
+            if (found != null) return found;
             GameObject only = null;
             foreach (GameObject go in objects)
             {
@@ -198,6 +196,19 @@ namespace UnityEngine
                 only = go;
             }
             return only;
+        }
+
+        // The object of that name among these, an active one first.
+        static GameObject Named(IEnumerable<GameObject> among, string name)
+        {
+            GameObject first = null;
+            foreach (GameObject go in among)
+            {
+                if (go.name != name) continue;
+                if (go.activeInHierarchy) return go;
+                if (first == null) first = go;
+            }
+            return first;
         }
 
         public static IEnumerable<GameObject> Roots
@@ -378,7 +389,7 @@ namespace UnityEngine
                 Vector3 s = t.lossyScale;
                 centers[i] = t.position + Vector3.Scale(s, boxes[i].center);
                 Vector3 size = Vector3.Scale(s, boxes[i].size);
-                halves[i] = new Vector3(Math.Abs(size.x) / 2f, Math.Abs(size.y) / 2f, 0f);
+                halves[i] = new Vector3(Math.Abs(size.x) / 2f, Math.Abs(size.y) / 2f, Math.Abs(size.z) / 2f);
             }
             HashSet<ColliderPair> now = new HashSet<ColliderPair>();
             List<ColliderPair> order = new List<ColliderPair>();
@@ -389,6 +400,7 @@ namespace UnityEngine
                     if (Within(boxes[i].transform, boxes[j].transform) || Within(boxes[j].transform, boxes[i].transform)) continue;
                     if (Math.Abs(centers[i].x - centers[j].x) >= halves[i].x + halves[j].x) continue;
                     if (Math.Abs(centers[i].y - centers[j].y) >= halves[i].y + halves[j].y) continue;
+                    if (Math.Abs(centers[i].z - centers[j].z) >= halves[i].z + halves[j].z) continue;
                     ColliderPair p = boxes[i].serial < boxes[j].serial ? new ColliderPair { a = boxes[i], b = boxes[j] } : new ColliderPair { a = boxes[j], b = boxes[i] };
                     now.Add(p);
                     order.Add(p);

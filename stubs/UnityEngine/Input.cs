@@ -49,6 +49,9 @@ namespace UnityEngine
         internal static void PressKey(KeyCode key)
         {
             keys.Add(key);
+            // As the engine does, Backspace and Return also reach inputString.
+            if (key == KeyCode.Backspace) inputString += "\b";
+            if (key == KeyCode.Return) inputString += "\n";
         }
 
         internal static void EndFrame()

@@ -47,7 +47,7 @@ public class LevelEditor : MonoBehaviour
         BoxCollider box = SelectionArea.instance.GetComponent<BoxCollider>();
         box.enabled = SelectingSteps++ > 0;
         SelectionArea.instance.transform.position = new Vector3((SelectionStart.x + mouse.x) / 2, (SelectionStart.y + mouse.y) / 2, SelectionArea.instance.transform.position.z);
-        box.size = new Vector3(Mathf.Abs(mouse.x - SelectionStart.x), Mathf.Abs(mouse.y - SelectionStart.y), 1);
+        box.size = new Vector3(Mathf.Abs(mouse.x - SelectionStart.x), Mathf.Abs(mouse.y - SelectionStart.y), 2000);
     }
 
     void Update()
@@ -142,9 +142,11 @@ public class LevelEditor : MonoBehaviour
         MovingSelection = true;
     }
 
+    // O retângulo some ao soltar: a seleção fica com as cartas que ele pegou, mesmo que saiam dele
     public void SelectionRelease()
     {
         Selecting = false;
         MovingSelection = false;
+        SelectionArea.instance.GetComponent<BoxCollider>().enabled = false;
     }
 }
