@@ -162,9 +162,12 @@ public static class LevelScene
         // Translated out of sight on Start: the info comes up from below, the use panel down from above.
         boosters.BoosterInfo = Build.Obj("BoosterInfo", boostersGo, 0, 0, -10);
         boosters.BoosterSprite = Build.Obj<tk2dSprite>("BoosterSprite", boosters.BoosterInfo, -100, 0);
+        boosters.BoosterNameText = Build.Obj<TextMeshPro>("BoosterNameText", boosters.BoosterInfo, 50, 40);
+        boosters.BoosterInfoText = Build.Obj<TextMeshPro>("BoosterInfoText", boosters.BoosterInfo, 50, 0);
         Build.Button("btClose", boosters.BoosterInfo, boostersGo, "Close").transform.localPosition = new Vector3(250, 40, 0);
         boosters.BoosterUseInfo = Build.Obj("BoosterUseInfo", boostersGo, -250, 550, -10);
         Build.Box(boosters.BoosterUseInfo, 400, 100);
+        boosters.BoosterUseInfoText = Build.Obj<TextMeshPro>("BoosterUseInfoText", boosters.BoosterUseInfo);
         Build.Button(boosters.BoosterUseInfo, boostersGo, "UseBooster");
     }
 
@@ -226,7 +229,9 @@ public static class LevelScene
     {
         GameObject bt = Build.Button(name, form, form, method).gameObject;
         GameObject coin = Build.Obj<tk2dSprite>("SpriteCoin", bt).gameObject;
-        Build.Obj<TextMeshPro>("labelNotEnoughCoins", coin).transform.localScale = Vector3.zero;
+        TextMeshPro notEnough = Build.Obj<TextMeshPro>("labelNotEnoughCoins", coin);
+        notEnough.text = "Not enough gold";
+        notEnough.transform.localScale = Vector3.zero;
         return Build.Obj<TextMeshPro>("labelPrice", coin);
     }
 

@@ -35,7 +35,7 @@ namespace UnityEngine
         public static event Action Tick;
         public static event Action<string> SceneLoaded;
 
-        public static float FrameTime = 1f / 60f;
+        public static float FrameTime = 0.02f; // one fixed step a frame, so a key read in FixedUpdate is never missed
         public static bool QuitRequested;
         public static bool DebugBuild;
         public static string ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -198,17 +198,17 @@ namespace UnityEngine
             return only;
         }
 
-        // The object of that name among these, an active one first.
+        // The object of that name among these: an active one first, the front-most (lowest z) of several, as a click would hit.
         static GameObject Named(IEnumerable<GameObject> among, string name)
         {
-            GameObject first = null;
+            GameObject first = null, front = null;
             foreach (GameObject go in among)
             {
                 if (go.name != name) continue;
-                if (go.activeInHierarchy) return go;
                 if (first == null) first = go;
+                if (go.activeInHierarchy && (front == null || go.transform.position.z < front.transform.position.z)) front = go;
             }
-            return first;
+            return front ?? first;
         }
 
         public static IEnumerable<GameObject> Roots
