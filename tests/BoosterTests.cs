@@ -12,7 +12,7 @@ public class BoosterTests : LevelPlayTest
     // Level 2, its bomb help seen, every booster unlocked with one of each.
     PlayerSaveData PlayWithBoosters()
     {
-        return Play(2, false, p =>
+        return Begin(2, false, p =>
         {
             p.PlayerHelp.Bomb = p.PlayerHelp.FirstMistake = true;
             foreach (FieldInfo f in typeof(PlayerBoosters).GetFields())
@@ -23,7 +23,7 @@ public class BoosterTests : LevelPlayTest
     [Fact]
     public void AWildCardUnlocksItsBoosterWhichShufflesTheTableThenTheBuyFormOpens()
     {
-        PlayerSaveData player = Play(4, false, p => p.PlayerHelp.WaterFire = true);
+        PlayerSaveData player = Begin(4, false, p => p.PlayerHelp.WaterFire = true);
         Assert.Equal("q_mark", Find<tk2dSprite>(Bar + "shuffle/ItemSprite").CurrentSprite.name);
         Do("click CardBoard/Mesa/card_shuffle", "wait 1");
         Assert.Equal("Shuffle", Text("formNewBooster/labelBooster"));
@@ -52,7 +52,7 @@ public class BoosterTests : LevelPlayTest
     [Fact]
     public void AWildCardOfAnUnlockedBoosterGoesStraightToTheBar()
     {
-        PlayerSaveData player = Play(4, false, p =>
+        PlayerSaveData player = Begin(4, false, p =>
         {
             p.PlayerHelp.WaterFire = p.Boosters.JokerUnlocked = true;
             p.Boosters.Joker = 2;
@@ -102,7 +102,7 @@ public class BoosterTests : LevelPlayTest
     [InlineData(600, "btBuy5", 0, 600)]
     public void TheBuyFormBuysWithGoldOrSaysThereIsNotEnough(int gold, string button, int bought, int left)
     {
-        PlayerSaveData player = Play(4, false, p =>
+        PlayerSaveData player = Begin(4, false, p =>
         {
             p.PlayerHelp.WaterFire = p.Boosters.ShuffleUnlocked = true;
             p.Gold = gold;
@@ -119,7 +119,7 @@ public class BoosterTests : LevelPlayTest
     [Fact]
     public void TheFirstMistakeOffersTheUndoBoosterOnlyOnce()
     {
-        PlayerSaveData player = Play(2, false, p =>
+        PlayerSaveData player = Begin(2, false, p =>
         {
             p.PlayerHelp.Bomb = p.Boosters.UndoUnlocked = true;
             p.Boosters.Undo = 1;

@@ -6,7 +6,7 @@ public class LevelMenuTests : LevelPlayTest
     [Fact]
     public void TheMenuOpensTheOptionsHidesTheHudAndGoesToTheMapSaving()
     {
-        Play(2, false, p => p.PlayerHelp.Bomb = true);
+        Begin(2, false, p => p.PlayerHelp.Bomb = true);
         Do("click Level/hud_upright/btMenu", "wait 1");
         Assert.True(Active("formMenu"));
         Do("click formMenu/btClose", "wait 0.5");
@@ -34,15 +34,15 @@ public class LevelMenuTests : LevelPlayTest
     [InlineData(true, false, true)]
     public void GAddsGoldAndNClearsTheTableOnlyWithCheatsOrADebugBuild(bool debug, bool cheats, bool works)
     {
-        PlayerSaveData player = Play(2, debug, p => p.PlayerHelp.Bomb = true);
+        PlayerSaveData player = Begin(2, debug, p => p.PlayerHelp.Bomb = true);
         Main.main.MainConfig.CheatMode |= cheats;
         int gold = player.Gold;
-        Key("G");
+        Do("key G");
         Do("wait 0.1");
         Assert.Equal(works, player.Gold > gold);
         Assert.Equal(player.Gold.ToString(), Text("Level/hud_upright/labelGold"));
 
-        Key("N");
+        Do("key N");
         Do("wait 0.1");
         Assert.Equal(works ? "Round 2/3" : "Round 1/3", Text("Level/hud_up/labelRound"));
         Assert.Equal(works ? 7 : 9, CardBoard.instance.Mesa.Count); // round b's table, or still round a's

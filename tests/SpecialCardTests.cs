@@ -8,37 +8,19 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// A level of the host's "level" scene played by a saved player (the deck and task tutorials already seen).
-public abstract class LevelPlayTest : GameTest
+// A level played by a saved player who has seen only the deck and task tutorials (job 9 shows the others).
+public abstract class LevelPlayTest : LevelTest
 {
-    protected PlayerSaveData Play(int level, bool debug = false, Action<PlayerSaveData> set = null)
+    protected PlayerSaveData Begin(int level, bool debug = false, Action<PlayerSaveData> set = null)
     {
-        SaveData save = Save("Ana");
-        PlayerSaveData player = save.playerList[0].SaveData;
-        player.ActiveLevel = level;
-        player.PlayerHelp.Deck = player.PlayerHelp.Task2 = true;
-        if (set != null)
-            set(player);
-        File.WriteAllText(Path.Combine(Data, "save.sav"), JsonConvert.SerializeObject(save));
-        Start("level", debug);
+        Play(level, debug, p =>
+        {
+            p.PlayerHelp = new PlayerHelp { Deck = true, Task2 = true };
+            if (set != null)
+                set(p);
+        });
         Do("wait 5");
         return Main.main.player.SaveData;
-    }
-
-    // G and N are read in Level.FixedUpdate, which not every frame runs: press them in a frame that does.
-    protected string Key(string key)
-    {
-        Func<int, int> steps = frame => (int)(frame * EngineHost.FrameTime / Time.fixedDeltaTime + 1e-4);
-        while (steps(Time.frameCount + 1) == steps(Time.frameCount))
-            Do("wait 0");
-        return Do("key " + key);
-    }
-
-    // N (debug build) clears the table: the next round flies in.
-    protected void NextRound()
-    {
-        Key("N");
-        Do("wait 6");
     }
 
     protected static Card At(float x, float y)
@@ -68,17 +50,6 @@ public abstract class LevelPlayTest : GameTest
     {
         return "CardBoard/Deck/" + CardBoard.instance.Deck.Last().name;
     }
-
-    protected static string Text(string path)
-    {
-        return Find<TextMeshPro>(path).text;
-    }
-
-    protected static bool Active(string path)
-    {
-        GameObject go = Find(path);
-        return go != null && go.activeInHierarchy;
-    }
 }
 
 public class SpecialCardTests : LevelPlayTest
@@ -86,7 +57,7 @@ public class SpecialCardTests : LevelPlayTest
     [Fact]
     public void TheBombShowsItsHelpThenBurnsItsUncoveredNeighbours()
     {
-        PlayerSaveData player = Play(2);
+        PlayerSaveData player = Begin(2);
         Assert.Equal("Click the bomb: it burns the cards around it.", Text("formHelp/label"));
         Do("click formHelp/Black", "wait 0.5");
         Card left = At(-100, 90), right = At(100, 90), far = At(-200, 90), under = At(-50, 150);
@@ -104,8 +75,8 @@ public class SpecialCardTests : LevelPlayTest
     [Fact]
     public void ARocketBurnsTheCardsOnItsWaySetsOffTheOtherRocketAndTheCoinCardPaysGold()
     {
-        PlayerSaveData player = Play(2, true, p => p.PlayerHelp.Bomb = true);
-        NextRound();
+        PlayerSaveData player = Begin(2, true, p => p.PlayerHelp.Bomb = true);
+        NextRound(6);
         Assert.Equal("Click the rocket: it burns every card on its way.", Text("formHelp/label"));
         Do("click formHelp/Black", "wait 0.5");
         Card coin = At(50, 90);
@@ -123,7 +94,7 @@ public class SpecialCardTests : LevelPlayTest
     [Fact]
     public void TheKeyOpensTheOnlyLockAtOnceAndTheFixedCardKeepsItsNumber()
     {
-        Play(3);
+        Begin(3);
         Assert.Equal("A locked card opens with a key: click the key.", Text("formHelp/label"));
         Do("click formHelp/Black", "wait 0.5");
         Card fixedCard = At(-150, 90), locked = Table("lock");
@@ -137,8 +108,8 @@ public class SpecialCardTests : LevelPlayTest
     [Fact]
     public void WithTwoLocksThePlayerTakesTheKeyToTheOneToOpen()
     {
-        Play(3, true, p => p.PlayerHelp.KeyLock = true);
-        NextRound();
+        Begin(3, true, p => p.PlayerHelp.KeyLock = true);
+        NextRound(6);
         Card first = At(-50, 90), second = At(50, 90);
         Assert.Equal("lock", first.Obstacle);
 
@@ -151,9 +122,9 @@ public class SpecialCardTests : LevelPlayTest
     [Fact]
     public void TheRockTakesTwoHammerHitsAndASeenHelpIsNotShownAgain()
     {
-        Play(3, true, p => p.PlayerHelp.KeyLock = p.PlayerHelp.HammerRock = true);
-        NextRound();
-        NextRound();
+        Begin(3, true, p => p.PlayerHelp.KeyLock = p.PlayerHelp.HammerRock = true);
+        NextRound(6);
+        NextRound(6);
         Assert.False(Active("formHelp"));
         Card rock = Table("rock_2");
 
@@ -167,7 +138,7 @@ public class SpecialCardTests : LevelPlayTest
     [Fact]
     public void MatchingTheWaterCardPutsTheFireOut()
     {
-        Play(4);
+        Begin(4);
         Assert.Equal("Play the water cards to put the fire out.", Text("formHelp/label"));
         Do("click formHelp/Black", "wait 0.5");
         Card water = Table("water"), fire = Table("fire");
@@ -183,8 +154,8 @@ public class SpecialCardTests : LevelPlayTest
     [Fact]
     public void ARootCostsTheOpenCardAndLeavesItsCardOnTheTable()
     {
-        Play(4, true, p => p.PlayerHelp.WaterFire = true);
-        NextRound();
+        Begin(4, true, p => p.PlayerHelp.WaterFire = true);
+        NextRound(6);
         Assert.Equal("A card held by a root costs your open card.", Text("formHelp/label"));
         Do("click formHelp/Black", "wait 0.5");
         Card root = Table("root");
