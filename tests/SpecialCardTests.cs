@@ -120,7 +120,7 @@ public class SpecialCardTests : LevelPlayTest
     }
 
     [Fact]
-    public void TheRockTakesTwoHammerHitsAndASeenHelpIsNotShownAgain()
+    public void ARockTakesTwoHammerHitsTheChosenOneFirstAndASeenHelpIsNotShownAgain()
     {
         Begin(3, true, p => p.PlayerHelp.KeyLock = p.PlayerHelp.HammerRock = true);
         NextRound(6);
@@ -128,11 +128,15 @@ public class SpecialCardTests : LevelPlayTest
         Assert.False(Active("formHelp"));
         Card rock = Table("rock_2");
 
-        Do("click CardBoard/Mesa/hammer", "wait 3");
+        // Two rocks: the player takes the hammer to one; the last rock left is hit at once.
+        Do("press CardBoard/Mesa/hammer", "hover " + PathOf(rock), "release", "wait 3");
         Assert.Equal("rock_1", rock.Obstacle);
-        Do("click CardBoard/Mesa/hammer", "wait 3");
+        Do("press CardBoard/Mesa/hammer", "hover " + PathOf(rock), "release", "wait 3");
         Assert.Equal("", rock.Obstacle);
-        Assert.Equal(0, CardBoard.instance.Mesa.Count(c => c.Info.CardType == CardType.Hammer));
+        Card other = Table("rock_2");
+        Do("click CardBoard/Mesa/hammer", "wait 3");
+        Assert.Equal("rock_1", other.Obstacle);
+        Assert.Equal(1, CardBoard.instance.Mesa.Count(c => c.Info.CardType == CardType.Hammer));
     }
 
     [Fact]
