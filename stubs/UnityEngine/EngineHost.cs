@@ -365,8 +365,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (!mb.started || !mb.live || mb.destroyed) continue;
-                if (FindMethod(mb.GetType(), message, 0) == null) continue;
-                Call(mb, message);
+                Call(mb, message); // nothing when the behaviour has no such method
             }
         }
 
