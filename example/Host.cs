@@ -17,14 +17,15 @@ public static class Host
     // True once `quit` was typed or the game called Application.Quit().
     public static bool Finished { get { return quit || EngineHost.QuitRequested; } }
 
-    // A fresh world: data folder, debug build, every scene registered, then the first scene (or scene).
-    public static void Start(string dataDir, bool debug, string scene)
+    // A fresh world: data folder, debug build, demo build, every scene registered, then the first scene (or scene).
+    public static void Start(string dataDir, bool debug, string scene, bool demo = false)
     {
         EngineHost.NewWorld();
         if (dataDir != null)
             EngineHost.PersistentDataPath = Path.GetFullPath(dataDir);
         Directory.CreateDirectory(Application.persistentDataPath);
         EngineHost.DebugBuild = debug;
+        Scenes.Demo = demo;
         pressed = null;
         quit = false;
         Utils.ModalDialogs.Clear(); // the game's list of open dialogs outlives the old world's objects
@@ -133,6 +134,15 @@ public static class Host
                 EngineHost.TypeText(arg);
                 break;
 
+            case "focus":
+                if (arg != "on" && arg != "off")
+                {
+                    Console.WriteLine("focus: on or off expected");
+                    return;
+                }
+                EngineHost.Focus(arg == "on");
+                break;
+
             case "dump":
                 if (arg.Length > 0)
                 {
@@ -153,7 +163,7 @@ public static class Host
                 return;
 
             default:
-                Console.WriteLine("unknown command " + command + " (wait, click, press, hover, release, key, type, dump, quit)");
+                Console.WriteLine("unknown command " + command + " (wait, click, press, hover, release, key, type, focus, dump, quit)");
                 return;
         }
         EngineHost.Frame();
@@ -167,14 +177,27 @@ public static class Host
         return go;
     }
 
-    // The mouse hits no object whose collider is switched off (an empty slot of the players list).
+    // The mouse hits no object whose collider is switched off (an empty slot of the players list), nor one scaled to nothing.
     static bool Hittable(GameObject go)
     {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            if (ScaledToNothing(t))
+            {
+                Console.WriteLine(go.name + " scaled to nothing: ignored");
+                return false;
+            }
+        }
         Collider collider = go.GetComponent<Collider>();
         if (collider == null || collider.enabled)
             return true;
         Console.WriteLine(go.name + " collider off: ignored");
         return false;
+    }
+
+    static bool ScaledToNothing(Transform t)
+    {
+        return t.localScale.x == 0 || t.localScale.y == 0;
     }
 
     // Says why a press on the button does nothing, if it does nothing.
@@ -207,7 +230,7 @@ public static class Host
             sy != 0 ? (world.y - origin.y) / sy : world.y, 0));
     }
 
-    // One line an active object: name, position, rotation z, sprite name, text; then its active children.
+    // One line an active object: name, position, rotation (z, or x y z when turned over), scale 0, sprite name, text; then its active children.
     static void Dump(GameObject go, int depth)
     {
         if (!go.activeSelf)
@@ -216,9 +239,13 @@ public static class Host
         line.Append(' ', depth * 2).Append(go.name);
         Vector3 p = go.transform.position;
         line.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
-        float rz = go.transform.eulerAngles.z;
-        if (Math.Abs(rz) > 0.001f)
-            line.Append(string.Format(CultureInfo.InvariantCulture, " rot {0:0.##}", rz));
+        Vector3 r = go.transform.eulerAngles;
+        if (Math.Abs(r.x) > 0.001f || Math.Abs(r.y) > 0.001f)
+            line.Append(string.Format(CultureInfo.InvariantCulture, " rot ({0:0.##}, {1:0.##}, {2:0.##})", r.x, r.y, r.z)); // a card's Base turned over: face down
+        else if (Math.Abs(r.z) > 0.001f)
+            line.Append(string.Format(CultureInfo.InvariantCulture, " rot {0:0.##}", r.z));
+        if (ScaledToNothing(go.transform))
+            line.Append(" scale 0");
         tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
         if (sprite != null && sprite.CurrentSprite != null && !string.IsNullOrEmpty(sprite.CurrentSprite.name))
         {

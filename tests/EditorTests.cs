@@ -138,4 +138,25 @@ public class EditorTests : GameTest
         Assert.Equal(flipped, Table());
         Assert.Equal(2, SelectionArea.instance.CardsInSelection.Count);
     }
+
+    [Fact]
+    public void TheSelectionIsDraggedByTheMouseAndInvertZReversesItsDepths()
+    {
+        Start("editor", true);
+        Card[] cards = { Place("A_C", -100, 100), Place("2_C", -50, 200), Place("3_C", 0, 150) };
+        float[] z = { -1, -3, -2 };
+        for (int i = 0; i < 3; i++)
+            cards[i].transform.localPosition += new Vector3(0, 0, z[i] + 1);
+        Do("press Table", "hover Round2", "wait 0.1", "release");
+        Assert.Equal(3, SelectionArea.instance.CardsInSelection.Count);
+
+        Vector3[] before = cards.Select(c => c.transform.position).ToArray();
+        Do("press MoveSelection", "hover Presets", "wait 0.1", "release", "wait 0.1");
+        Vector3 moved = cards[0].transform.position - before[0];
+        Assert.NotEqual(Vector3.zero, moved);
+        Assert.All(new[] { 1, 2 }, i => Assert.Equal(before[i] + moved, cards[i].transform.position));
+
+        Do("click InvertZ");
+        Assert.Equal(new float[] { -3, -1, -2 }, cards.Select(c => c.transform.position.z));
+    }
 }

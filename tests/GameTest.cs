@@ -12,8 +12,8 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string Data = Path.Combine(Path.GetTempPath(), "tripeaks-test-" + Guid.NewGuid().ToString("N"));
 
-    // A fresh world in the data folder, started in the first scene or in scene.
-    protected string Start(string scene = null, bool debug = false)
+    // A fresh world in the data folder, started in the first scene or in scene (a debug or demo build).
+    protected string Start(string scene = null, bool debug = false, bool demo = false)
     {
         // The game's statics outlive a world in one process (a real run has one world).
         Utils.ModalDialogs.Clear();
@@ -25,7 +25,7 @@ public abstract class GameTest : IDisposable
         Console.SetOut(said);
         try
         {
-            Host.Start(Data, debug, scene);
+            Host.Start(Data, debug, scene, demo);
         }
         finally
         {

@@ -11,6 +11,9 @@ public class LevelMenuTests : LevelPlayTest
         Assert.True(Active("formMenu"));
         Do("click formMenu/btClose", "wait 0.5");
         Assert.False(Active("formMenu"));
+        int gold = Main.main.player.SaveData.Gold;
+        Do("click Level/hud_upright/btMoreGold", "wait 0.1");
+        Assert.Equal((gold + 100).ToString(), Text("Level/hud_upright/labelGold"));
 
         Do("click Level/hud_upright/btMenu", "wait 1", "click formMenu/btOptions", "wait 1.5");
         Assert.True(Active("Main/formOptions(Clone)"));

@@ -10,8 +10,7 @@ public class MapTests : GameTest
     PlayerSaveData Reach(int level, bool demo, params string[] dialogs)
     {
         Save("Ana");
-        Start("mainmenu");
-        Main.main.MainConfig.Demo = demo;
+        Start("mainmenu", false, demo);
         PlayerSaveData player = Main.main.player.SaveData;
         player.NeedShowIntro = false;
         player.PlayerHelp.Book = true;
@@ -20,7 +19,7 @@ public class MapTests : GameTest
         {
             player.Level(n).Locked = false;
             player.Level(n).Completed = true;
-            player.Level(n).Stars = Mathf.Max(1, 4 - n);
+            player.Level(n).Stars = System.Math.Max(1, 4 - n);
         }
         player.Level(level).Locked = false;
         player.Level(level).NeedShowUnlockedAnimation = true; // as Player.NextLevel leaves it
@@ -51,6 +50,7 @@ public class MapTests : GameTest
         Assert.False(Active("MapDialog"));
         Assert.Equal("The book keeps the ingredients you find. Open it to see them.", Text("formMapHelp/label"));
         Assert.False(Active("Map/ScrollArea/Levels/Level1/labelButton"));
+        Assert.Contains("btPlay scaled to nothing: ignored", Do("click Map/btPlay", "wait 1")); // level 1 still locked
 
         Do("click btBook", "wait 1");
         Assert.Equal("Sugar", Text("formBook/Book/Page1/LeftPage/ingred_02/labelName"));

@@ -117,11 +117,16 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void QuitAsksAndEndsOnlyOnYes()
+    public void ExtrasCloseAndQuitAsksAndEndsOnlyOnYes()
     {
         Save("Ana");
         Start("mainmenu");
-        Do("wait 4", "click btQuit", "wait 1");
+        Do("wait 4", "click btExtras", "wait 1");
+        Assert.True(Find("Main/formExtras(Clone)").activeSelf);
+        Do("click Main/formExtras(Clone)/btClose", "wait 1");
+        Assert.False(Find("Main/formExtras(Clone)").activeSelf);
+
+        Do("click btQuit", "wait 1");
         Assert.True(Find("formQuitGame(Clone)").activeSelf);
 
         Do("click btNo", "wait 1");

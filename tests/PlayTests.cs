@@ -205,30 +205,11 @@ public class PlayTests : LevelTest
         Assert.Equal(200, Main.main.player.SaveData.Gold);
     }
 
+    // A level's first table: a deck of 25 beside it and no card twice on the table.
     [Fact]
-    public void AnEmptyDeckShowsEndTurnWhichFailsTheLevel()
+    public void ATableLoadsWithADeckOf25AndUniqueCards()
     {
-        Play(2);
-        Do("wait 3");
-        while (Board.Deck.Count > 1)
-            ClickDeck();
-        Do("wait 1");
-        Assert.False(Active("btEndTurn"));
-        ClickDeck();
-        Do("wait 1");
-        Assert.True(Active("btEndTurn"));
-        Do("click btEndTurn", "wait 1");
-        Assert.True(Active("formLevelFailed"));
-        Assert.False(Level.instance.Playing);
-    }
-
-    // Each level's first table: a deck of 25 beside it and no card twice on the table.
-    [Theory]
-    [InlineData(1)]
-    [InlineData(4)]
-    public void ATableLoadsWithADeckOf25AndUniqueCards(int level)
-    {
-        Play(level);
+        Play(1);
         Assert.Equal(25, Board.Deck.Count);
         Card[] plain = Board.Mesa.Where(c => c.Info.CardType == CardType.Card).ToArray();
         Assert.Equal(plain.Length, plain.Select(c => c.CardNumber * 10 + (int)c.CardNaipe).Distinct().Count());

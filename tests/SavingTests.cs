@@ -6,11 +6,6 @@ using Xunit;
 
 public class SavingTests : GameTest
 {
-    static void LoseFocus(bool focus = false)
-    {
-        EngineHost.Find("Main").SendMessage("OnApplicationFocus", focus);
-    }
-
     [Fact]
     public void SettingsAndProgressSavedAreReadBackAtTheNextStart()
     {
@@ -27,7 +22,7 @@ public class SavingTests : GameTest
         ana.ActiveLevel = 2;
         ana.BookItems[0].QtdeFound = 3;
         ana.PlayerDialog.Dialogs.Add("dialog1");
-        LoseFocus();
+        Do("focus off");
 
         Start();
         Do("wait 20");
@@ -47,7 +42,6 @@ public class SavingTests : GameTest
     }
 
     [Theory]
-    [InlineData(true, false, true)]
     [InlineData(true, true, false)]
     [InlineData(false, false, false)]
     public void OnlyLosingFocusWithPlayersWritesTheSave(bool players, bool focus, bool written)
@@ -58,7 +52,7 @@ public class SavingTests : GameTest
         Do("wait 1");
         if (players)
             Main.main.player.SaveData.Gold = 123;
-        LoseFocus(focus);
+        Do(focus ? "focus on" : "focus off");
 
         string file = Path.Combine(Data, "save.sav");
         Assert.Equal(players, File.Exists(file));

@@ -106,7 +106,7 @@ public class SpecialCardTests : LevelPlayTest
     }
 
     [Fact]
-    public void WithTwoLocksThePlayerTakesTheKeyToTheOneToOpen()
+    public void WithTwoLocksThePlayerTakesTheKeyToTheOneToOpenAndTheOtherKeyOpensTheLast()
     {
         Begin(3, true, p => p.PlayerHelp.KeyLock = true);
         NextRound(6);
@@ -116,6 +116,8 @@ public class SpecialCardTests : LevelPlayTest
         Do("press CardBoard/Mesa/key", "wait 0.2", "hover " + PathOf(second), "release", "wait 3");
         Assert.Equal("", second.Obstacle);
         Assert.Equal("lock", first.Obstacle);
+        Do("click CardBoard/Mesa/key", "wait 3");
+        Assert.Equal("", first.Obstacle);
         Assert.False(Active("CardBoard/Mesa/key"));
     }
 

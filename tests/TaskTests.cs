@@ -36,7 +36,7 @@ public class TaskTests : LevelTest
     }
 
     [Fact]
-    public void AMistakeUnderNoMistakesShowsTheMistakeFormAndTheUnfinishedTaskFailsTheLevel()
+    public void AMistakeUnderNoMistakesShowsTheMistakeFormOnceAndTheUnfinishedTaskFailsTheLevel()
     {
         Play(1);
         BoardTask.NewTask(TaskType.NoMistakes);
@@ -47,6 +47,11 @@ public class TaskTests : LevelTest
         Do("wait 0.1");
         Assert.True(Active("formMistake"));
         Do("wait 1", "click formMistake/btClose", "wait 1");
+        Assert.False(Active("formMistake"));
+        wrong = Free()[0];
+        Open.CardNumber = Wrap(wrong.CardNumber + 2);
+        Click(wrong); // a second mistake: the count must not come back to "none"
+        Do("wait 0.1");
         Assert.False(Active("formMistake"));
 
         for (int i = 0; i < 60 && !Active("formLevelFailed") && !Active("formLevelCompleted"); i++)

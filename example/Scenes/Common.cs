@@ -4,6 +4,8 @@ using DarkTonic.MasterAudio;
 
 public static class Scenes
 {
+    public static bool Demo; // a demo build (MainConfig.Demo): --demo
+
     // Every scene and prefab of the game.
     public static void RegisterAll()
     {
@@ -22,6 +24,7 @@ public static class Scenes
         MainConfig config = go.AddComponent<MainConfig>();
         config.ExternalTranslation = true;
         config.GameLanguage = GameLanguage.English;
+        config.Demo = Demo;
         main.MainConfig = config;
         main.SaveData = new SaveData();
 
@@ -74,7 +77,21 @@ public static class Scenes
             return go;
         });
 
-        // The default publisher's extras form: nothing of the game's code acts on it.
-        EngineHost.RegisterPrefab("Prefabs/formExtras", () => Build.Obj("formExtras"));
+        // The default publisher's extras form: its close button closes the main menu's top dialog.
+        EngineHost.RegisterPrefab("Prefabs/formExtras", () =>
+        {
+            GameObject go = Build.Obj("formExtras");
+            Build.Button("btClose", go, null, "CloseDialog").gameObject.AddComponent<ToMainMenu>();
+            return go;
+        });
+    }
+}
+
+// What the extras form's button calls: a prefab kept by Main cannot point at the main menu of a scene.
+public class ToMainMenu : MonoBehaviour
+{
+    void CloseDialog(tk2dUIItem item)
+    {
+        MainMenu.instance.CloseDialog(item);
     }
 }

@@ -28,12 +28,13 @@ public static class EditorScene
         LevelEditor editor = editorGo.AddComponent<LevelEditor>();
         editor.Message = Build.Obj<TextMeshPro>("Message", editorGo, 0, 330, -100);
 
-        // Pressing the table draws a selection rectangle; pressing the rectangle moves the selected cards.
+        // Pressing the table draws a selection rectangle; pressing the rectangle (its child MoveSelection, whose
+        // button stays hittable when LevelEditor switches the selecting box off) moves the selected cards.
         Build.Button(Build.Obj("Table", null, 0, 0, 100), editorGo, "", "TableDown", "SelectionRelease");
         GameObject areaGo = Build.Obj("SelectionArea", null, 0, 0, -50);
         SelectionArea area = areaGo.AddComponent<SelectionArea>();
         Build.Box(areaGo, 0, 0).enabled = false; // LevelEditor switches it on while a rectangle is drawn
-        Build.Button(areaGo, editorGo, "", "SelectionDown", "SelectionRelease");
+        Build.Button(Build.Obj("MoveSelection", areaGo), editorGo, "", "SelectionDown", "SelectionRelease");
 
         // The toolbar of the level.
         GameObject menu = Build.Obj("Menu", null, -560, 300, -100);

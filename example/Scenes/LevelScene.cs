@@ -84,6 +84,7 @@ public static class LevelScene
 
         level.CoinGameObject = Build.Obj<tk2dSprite>("Coin", level.hud_upright, -250, -40).gameObject;
         level.labelGold = Build.Obj<TextMeshPro>("labelGold", level.hud_upright, -190, -40);
+        Build.Button("btMoreGold", level.hud_upright, levelGo, "MoreGold").transform.localPosition = new Vector3(-130, -40, 0);
         Build.Button("btMenu", level.hud_upright, levelGo, "Menu").transform.localPosition = new Vector3(-60, -40, 0);
         level.btEditor = Build.Button("btEditor", level.hud_upright, levelGo, "Editor").gameObject;
         level.btEditor.transform.localPosition = new Vector3(-60, -100, 0);

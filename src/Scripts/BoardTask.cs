@@ -361,7 +361,7 @@ public class BoardTask : MonoBehaviour
             case TaskType.NoMistakes:
                 if (CardBoard.instance.Stats.Mistakes > 0)
                 {
-                    CardBoard.instance.Stats.Mistakes = -1;
+                    CardBoard.instance.Stats.Mistakes = int.MinValue; // the form shows once, and the count never gets back to 0
                     Level.instance.dialogMistake.Show();
                 } 
                 if (CardBoard.instance.Stats.NoMistakes)

@@ -305,10 +305,11 @@ public class SelectionArea : MonoBehaviour
             }
             else _invert.Insert(0, _selected);
         }
+        _invert.Sort((a, b) => b.transform.position.z.CompareTo(a.transform.position.z));
         for (int i = 0; i < _invert.Count/2; i ++)
         {
-            Card _card_change = CardsInSelection[i];
-            Card _card_change2 = CardsInSelection[CardsInSelection.Count - 1 - i];
+            Card _card_change = _invert[i];
+            Card _card_change2 = _invert[_invert.Count - 1 - i];
             float next_z = _card_change.transform.position.z;
             _card_change.transform.position = new Vector3(_card_change.transform.position.x, _card_change.transform.position.y, _card_change2.transform.position.z);
             _card_change2.transform.position = new Vector3(_card_change2.transform.position.x, _card_change2.transform.position.y, next_z);

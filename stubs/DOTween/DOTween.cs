@@ -33,16 +33,6 @@ namespace DG.Tweening
             random = new System.Random(0);
         }
 
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        {
-            return new Tweener(null, duration, tw =>
-            {
-                float s = getter();
-                float e = tw.relative ? s + endValue : endValue;
-                return p => setter(s + (e - s) * p);
-            });
-        }
-
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
             return new Tweener(null, duration, tw =>

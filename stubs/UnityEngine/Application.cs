@@ -42,7 +42,6 @@ namespace UnityEngine
         }
 
         public static string streamingAssetsPath { get { return EngineHost.StreamingAssetsFolder; } }
-        public static string dataPath { get { return Path.GetDirectoryName(EngineHost.ResourcesFolder); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }

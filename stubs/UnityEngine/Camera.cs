@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-
         // The enabled camera tagged "MainCamera" on an active object.
         public static Camera main
         {

@@ -42,6 +42,5 @@ namespace UnityEngine
     {
         public bool allowSceneActivation { get; set; } = true;
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0.9f; } }
     }
 }

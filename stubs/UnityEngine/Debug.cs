@@ -12,11 +12,6 @@ namespace UnityEngine
             Console.Out.WriteLine(Text(message));
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.Out.WriteLine("Warning: " + Text(message));
-        }
-
         public static void LogError(object message)
         {
             Console.Out.WriteLine("Error: " + Text(message));

@@ -31,15 +31,15 @@ namespace UnityEngine
         static double time, fixedTime;
         static long invokeCount;
 
-        public static event Action Reset;
-        public static event Action Tick;
+        internal static event Action Reset;
+        internal static event Action Tick;
         public static event Action<string> SceneLoaded;
 
-        public static float FrameTime = 0.02f; // one fixed step a frame, so a key read in FixedUpdate is never missed
+        static float FrameTime = 0.02f; // one fixed step a frame, so a key read in FixedUpdate is never missed
         public static bool QuitRequested;
         public static bool DebugBuild;
-        public static string ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
-        public static string StreamingAssetsFolder = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        internal static string ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+        internal static string StreamingAssetsFolder = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "unity3d", "TriPeaks");
 
         class Invocation
@@ -86,7 +86,6 @@ namespace UnityEngine
             fixedTime = 0;
             Time.time = 0f;
             Time.deltaTime = 0f;
-            Time.unscaledDeltaTime = 0f;
             Time.fixedDeltaTime = 0.02f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
@@ -120,7 +119,6 @@ namespace UnityEngine
         {
             float dt = FrameTime * Time.timeScale;
             Time.frameCount++;
-            Time.unscaledDeltaTime = FrameTime;
             time += dt;
             Time.time = (float)time;
             Time.deltaTime = dt;
@@ -170,6 +168,13 @@ namespace UnityEngine
         public static void MouseUp(int button) { Input.Release(button); }
         public static void KeyDown(KeyCode key) { Input.PressKey(key); }
         public static void TypeText(string s) { Input.inputString = s ?? ""; }
+
+        // OnApplicationFocus(focus) to every live behaviour, as when the window loses or gets focus.
+        public static void Focus(bool focus)
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.live && !mb.destroyed) CallMessage(mb, "OnApplicationFocus", focus);
+        }
 
         // OnMouseExit to the previously hovered object, OnMouseEnter to go.
         public static void Hover(GameObject go)

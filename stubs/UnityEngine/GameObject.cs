@@ -96,14 +96,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in components)
-                if (c is T) found.Add((T)(object)c);
-            return found.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -134,11 +126,6 @@ namespace UnityEngine
                 if (c is T) found.Add((T)(object)c);
             foreach (Transform child in go.transform.children)
                 if (includeInactive || child.gameObject.activeField) Collect(child.gameObject, includeInactive, found);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         }
 
         public void SendMessage(string methodName, object value)

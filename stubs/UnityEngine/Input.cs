@@ -25,7 +25,6 @@ namespace UnityEngine
         public static float GetAxis(string axisName)
         {
             if (axisName == "Mouse X") return mousePosition.x - lastMouse.x;
-            if (axisName == "Mouse Y") return mousePosition.y - lastMouse.y;
             return 0f;
         }
 

@@ -5,13 +5,11 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public int refreshRate;
 
         public Resolution(int width, int height)
         {
             this.width = width;
             this.height = height;
-            refreshRate = 60;
         }
     }
 }

@@ -1,16 +1,13 @@
-// Stand-in for the Unity engine (UnityEngine): a sprite, the part of a texture it shows.
+// Stand-in for the Unity engine (UnityEngine): a sprite; of the part of a texture it shows, only the texture is kept.
 namespace UnityEngine
 {
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { texture = texture };
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for 2D Toolkit (tk2d): a UI button that sends its down, up, click and release messages to its target, with itself as argument.
+// Stand-in for 2D Toolkit (tk2d): a UI button that sends its down, click and release messages to its target, with itself as argument.
 using System;
 using UnityEngine;
 
@@ -6,7 +6,6 @@ public class tk2dUIItem : MonoBehaviour
 {
     public GameObject sendMessageTarget;
     public string SendMessageOnDownMethodName = "";
-    public string SendMessageOnUpMethodName = "";
     public string SendMessageOnClickMethodName = "";
     public string SendMessageOnReleaseMethodName = "";
 
@@ -20,11 +19,10 @@ public class tk2dUIItem : MonoBehaviour
         Send(SendMessageOnDownMethodName);
     }
 
-    // Host: the pointer is released off the button (up and release, no click).
+    // Host: the pointer is released off the button (release, no click).
     public void SimulateRelease()
     {
         if (!Pressable()) return;
-        Send(SendMessageOnUpMethodName);
         Send(SendMessageOnReleaseMethodName);
     }
 
@@ -33,7 +31,6 @@ public class tk2dUIItem : MonoBehaviour
     {
         if (!Pressable()) return;
         Send(SendMessageOnDownMethodName);
-        Send(SendMessageOnUpMethodName);
         if (OnClick != null) OnClick();
         Send(SendMessageOnClickMethodName);
         Send(SendMessageOnReleaseMethodName);

@@ -73,6 +73,7 @@ public class formOptions : MonoBehaviour
     public void Ok(tk2dUIItem obj)
     {
         Main.main.Save();
+        Main.main.SaveData.Backup(); // opened again while it slides out (no OnEnable), Cancel comes back here
         Utils.CloseDialog(gameObject);
     }
 
