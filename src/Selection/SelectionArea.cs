@@ -296,15 +296,7 @@ public class SelectionArea : MonoBehaviour
 
     public void InvertZ()
     {
-        List<Card> _invert = new List<Card>();
-        foreach (Card _selected in CardsInSelection)
-        {
-            if ((_invert.Count == 0) || (_selected.transform.position.z <= _invert[_invert.Count - 1].transform.position.z))
-            {
-                _invert.Add(_selected);
-            }
-            else _invert.Insert(0, _selected);
-        }
+        List<Card> _invert = new List<Card>(CardsInSelection);
         _invert.Sort((a, b) => b.transform.position.z.CompareTo(a.transform.position.z));
         for (int i = 0; i < _invert.Count/2; i ++)
         {
