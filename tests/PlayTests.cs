@@ -177,6 +177,19 @@ public class PlayTests : LevelTest
     }
 
     [Fact]
+    public void EachLevelOfTheMapLoadsItsConfigAndFirstRound()
+    {
+        Play(1);
+        for (int level = 1; level <= 100; level++)
+        {
+            Assert.True(Board.Load(level), "level " + level);
+            Assert.Equal(level, Board.Config.Level);
+            Assert.Equal(Board.Config.Levels[0].Cards, Board.Mesa.Count(c => c.Info.CardType == CardType.Card));
+            Assert.NotNull(Resources.Load("Prefabs/Backgrounds/bk" + Board.Background));
+        }
+    }
+
+    [Fact]
     public void ClearingTheTableLoadsTheNextRoundWithItsBonusCards()
     {
         Play(2, true);

@@ -273,7 +273,7 @@ public class MapDialogs : MonoBehaviour {
                 ItemFoundToBook("ingred_04", null);
             }
             else if (!Main.main.player.SaveData.PlayerDialog.Dialogs.Contains("dialog75") && Main.main.player.SaveData.ActiveLevel == 75)
-                MapDialog.Show("dialog75", new MapDialogInfo(8, "dialog73", 101, "object_22", string.Empty, string.Empty, 102), new MapDialogInfo(8, "dialog74", 2, string.Empty, string.Empty, "object_23"));
+                MapDialog.Show("dialog75", new MapDialogInfo(8, "dialog77", 101, "object_22", string.Empty, string.Empty, 102), new MapDialogInfo(8, "dialog78", 2, string.Empty, string.Empty, "object_23"));
             else if (Main.main.player.SaveData.ActiveLevel == 76 && !Main.main.player.SaveData.PlayerDialog.Dialogs.Contains("ingred_11_level76"))
             {
                 Main.main.player.SaveData.PlayerDialog.Dialogs.Add("ingred_11_level76");
