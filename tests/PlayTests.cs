@@ -59,6 +59,13 @@ public abstract class LevelTest : GameTest
         return Click(card);
     }
 
+    // Clicks the card as a mistake: the open card becomes two below it first.
+    protected string Miss(Card card)
+    {
+        Open.CardNumber = Wrap(card.CardNumber + 2);
+        return Click(card);
+    }
+
     protected string ClickDeck()
     {
         return Do("click CardBoard/Deck/" + Board.Deck.Last().name, "wait 0");
@@ -107,8 +114,7 @@ public class PlayTests : LevelTest
         Assert.True(under.Info.Flipped && !under.ComCartaEmCima);
 
         Card wrong = Free().Last();
-        Open.CardNumber = Wrap(wrong.CardNumber + 2);
-        Assert.Contains("sound sfx_wrongcard", Click(wrong));
+        Assert.Contains("sound sfx_wrongcard", Miss(wrong));
         Assert.Equal(1, Board.Stats.Mistakes);
         Assert.True(DG.Tweening.DOTween.IsTweening(wrong.transform));
         Assert.Contains(wrong, Board.Mesa);

@@ -41,16 +41,12 @@ public class TaskTests : LevelTest
         Play(1);
         BoardTask.NewTask(TaskType.NoMistakes);
         Do("wait 3");
-        Card wrong = Free()[0];
-        Open.CardNumber = Wrap(wrong.CardNumber + 2);
-        Click(wrong);
+        Miss(Free()[0]);
         Do("wait 0.1");
         Assert.True(Active("formMistake"));
         Do("wait 1", "click formMistake/btClose", "wait 1");
         Assert.False(Active("formMistake"));
-        wrong = Free()[0];
-        Open.CardNumber = Wrap(wrong.CardNumber + 2);
-        Click(wrong); // a second mistake: the count must not come back to "none"
+        Miss(Free()[0]); // a second mistake: the count must not come back to "none"
         Do("wait 0.1");
         Assert.False(Active("formMistake"));
 
