@@ -125,8 +125,12 @@ public class EditorTests : GameTest
         Do("press A_C", "hover Table", "wait 0.1", "release", "press 2_C", "hover Round1", "wait 0.1", "release");
         Do("press Table", "hover Round2", "wait 0.1", "release", "click FlipX");
         Assert.Equal("X Flipped", Find<TextMeshPro>("Message").text);
+        Assert.Equal(new Vector3(-200, 0, -1), Find("A_C").transform.localPosition); // in place: A_C and 2_C swap sides
+        Assert.Equal(new Vector3(0, 300, -1), Find("2_C").transform.localPosition);
+        Do("click FlipY");
+        Assert.Equal(new Vector3(-200, 300, -1), Find("A_C").transform.localPosition);
+        Assert.Equal(new Vector3(0, 0, -1), Find("2_C").transform.localPosition);
         List<string> flipped = Table();
-        Assert.Equal(new Vector3(200, 300, -1), CardBoard.instance.Mesa[1].transform.localPosition); // out of the rectangle
 
         Do("click SavePreset", "wait 0.1");
         Assert.True(File.Exists(Path.Combine(Data, "presets", "01.txt")));
@@ -137,6 +141,28 @@ public class EditorTests : GameTest
         Do("click Presets/Buttons/01");
         Assert.Equal(flipped, Table());
         Assert.Equal(2, SelectionArea.instance.CardsInSelection.Count);
+
+        // Duplicate: the copies take the cards' places, the cards move one step right.
+        Do("click Duplicate");
+        List<Vector3> places = CardBoard.instance.Mesa.Select(c => c.transform.localPosition).ToList();
+        Assert.Equal(4, places.Count);
+        Assert.All(new[] { new Vector3(-200, 300, -1), new Vector3(-100, 300, -1), new Vector3(0, 0, -1), new Vector3(100, 0, -1) },
+            p => Assert.Contains(p, places));
+    }
+
+    [Fact]
+    public void ASelectedItemSentBackToTheDeckLeavesTheSelection()
+    {
+        Start("editor", true);
+        Directory.CreateDirectory(Levels(""));
+        foreach (string file in new[] { "002.cfg.txt", "002.txt" })
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", file), Levels(file));
+        Assert.True(CardBoard.instance.Load(2));
+        Do("press Table", "hover Round2", "wait 0.1", "release");
+        Assert.Contains(SelectionArea.instance.CardsInSelection, c => c.Info.CardType == CardType.Bomb);
+
+        Do("click ModeBackToDeck", "wait 0.1");
+        Assert.All(SelectionArea.instance.CardsInSelection, c => Assert.True(c)); // the bomb is gone, not kept destroyed
     }
 
     [Fact]

@@ -88,7 +88,7 @@ public class SelectionArea : MonoBehaviour
         }
         foreach (Card _selected in SelectionArea.instance.CardsInSelection)
         {
-            _selected.transform.localPosition = new Vector3(maxvalue + (maxvalue - _selected.transform.localPosition.x),
+            _selected.transform.localPosition = new Vector3(value + (maxvalue - _selected.transform.localPosition.x),
                 _selected.transform.localPosition.y, _selected.transform.localPosition.z);
             _selected.transform.localEulerAngles = new Vector3(_selected.transform.localEulerAngles.x, _selected.transform.localEulerAngles.y, (360-_selected.transform.localEulerAngles.z));
         }
@@ -114,9 +114,9 @@ public class SelectionArea : MonoBehaviour
         }
         foreach (Card _selected in SelectionArea.instance.CardsInSelection)
         {
-            _selected.transform.localPosition = new Vector3(_selected.transform.localPosition.x, maxvalue + (maxvalue - _selected.transform.localPosition.y),
+            _selected.transform.localPosition = new Vector3(_selected.transform.localPosition.x, value + (maxvalue - _selected.transform.localPosition.y),
                 _selected.transform.localPosition.z);
-            _selected.transform.localEulerAngles = new Vector3(_selected.transform.eulerAngles.x, _selected.transform.eulerAngles.y, (360 - _selected.transform.eulerAngles.z));
+            _selected.transform.localEulerAngles = new Vector3(_selected.transform.localEulerAngles.x, _selected.transform.localEulerAngles.y, (360 - _selected.transform.localEulerAngles.z));
         }
         LevelEditor.instance.ShowMessage("Y Flipped");
     }
@@ -136,7 +136,7 @@ public class SelectionArea : MonoBehaviour
                 newcard.CardPosition = CardPosition.Mesa;
                 newcard.transform.localEulerAngles = card.transform.localEulerAngles;
             }
-            Utils.Translate(card.transform.localPosition, 100, 0, 0);
+            card.transform.localPosition = Utils.Translate(card.transform.localPosition, 100, 0, 0);
         }
         LevelEditor.instance.ShowMessage("<color=#FFFFFF>" + CardsInSelection.Count.ToString() + "</color> cards duplicated");
     } 
@@ -203,6 +203,7 @@ public class SelectionArea : MonoBehaviour
             {
                 CardBoard.instance.Mesa.Remove(_single);
                 GameObject.Destroy(_single.gameObject);
+                CardsInSelection.Remove(_single);
             }
         }
     }
@@ -249,7 +250,7 @@ public class SelectionArea : MonoBehaviour
             {
                 btn.GetComponentInChildren<tk2dSprite>().SetSprite(_buttonname);
             }
-            TotalPresets++;
+            TotalPresets = System.Math.Max(TotalPresets, int.Parse(_buttonname));
             x += 50;
             if (x > 130)
             {
