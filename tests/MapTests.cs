@@ -91,6 +91,30 @@ public class MapTests : GameTest
         Assert.Contains("scene level", Do("click Level1", "wait 1"));
     }
 
+    [Fact]
+    public void AnEmptyBookOpensOnOnePageThatTakesTheFirstItem()
+    {
+        Save("Ana");
+        Start("mainmenu");
+        PlayerSaveData player = Main.main.player.SaveData;
+        player.NeedShowIntro = false;
+        player.PlayerDialog.Dialogs.Add("dialog1");
+        player.Level(1).Completed = true;
+        player.Level(1).Locked = player.Level(2).Locked = false;
+        player.ActiveLevel = player.UnlockedLevel = 2;
+        player.BookItems.Clear(); // nothing in the book (as the editor's player starts)
+        string said = Do("wait 4", "click btPlay", "wait 4");
+        for (int i = 0; i < 6; i++)
+            said += Do("click MapDialog/btOk", "wait 4"); // dialog2 puts object_01 in the book
+        Assert.False(Active("MapDialog"));
+
+        said += Do("click btBook", "wait 1");
+        Assert.Single(Find<Book>("formBook/Book").Pages);
+        Assert.True(Active("formBook/Book/Page1/LeftPage/object_01"));
+        Assert.False(Active("btLeft") || Active("btRight"));
+        Assert.DoesNotContain("Error", said);
+    }
+
     [Theory]
     [InlineData(2, 6, "Thank you! I will keep it.")]
     [InlineData(4, 2, "A page of the recipe book!")]

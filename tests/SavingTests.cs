@@ -43,8 +43,8 @@ public class SavingTests : GameTest
 
     [Theory]
     [InlineData(true, true, false)]
-    [InlineData(false, false, false)]
-    public void OnlyLosingFocusWithPlayersWritesTheSave(bool players, bool focus, bool written)
+    [InlineData(false, false, true)]
+    public void OnlyLosingFocusWritesTheSave(bool players, bool focus, bool written)
     {
         if (players)
             Save("Ana");
@@ -55,7 +55,7 @@ public class SavingTests : GameTest
         Do(focus ? "focus on" : "focus off");
 
         string file = Path.Combine(Data, "save.sav");
-        Assert.Equal(players, File.Exists(file));
+        Assert.Equal(players || written, File.Exists(file)); // the settings are written before any player exists
         if (players)
             Assert.Equal(written ? 123 : 0, Saved().playerList[0].SaveData.Gold);
     }

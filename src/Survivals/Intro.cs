@@ -19,6 +19,8 @@ public class Intro : MonoBehaviour
 
     public GameObject btSkip;
 
+    private Tweener Narration; // the narration of the part now showing, waiting its delay (Skip kills it)
+
     // Use this for initialization
     void Start()
     {
@@ -53,7 +55,7 @@ public class Intro : MonoBehaviour
         float Delay = 0;
 
         Intro1.DOFade(1.0f, 2).SetDelay(1);
-        DOTween.ToAlpha(() => Intro1Label.color, x => Intro1Label.color = x, 1, 0.2f).SetDelay(2.8f).OnStart(() => MasterAudio.PlaySound("intro_01"));
+        Narration = DOTween.ToAlpha(() => Intro1Label.color, x => Intro1Label.color = x, 1, 0.2f).SetDelay(2.8f).OnStart(() => MasterAudio.PlaySound("intro_01"));
         Intro1.transform.DOScale(Vector3.one, 13).SetDelay(2);
 
         Delay = 15;
@@ -65,7 +67,7 @@ public class Intro : MonoBehaviour
 
         DOTween.ToAlpha(() => Intro1Label.color, x => Intro1Label.color = x, 0, 0.2f);
         Intro2.DOFade(1.0f, 1);
-        DOTween.ToAlpha(() => Intro2Label.color, x => Intro2Label.color = x, 1, 0.2f).SetDelay(0.2f).OnStart(() => MasterAudio.PlaySound("intro_02"));
+        Narration = DOTween.ToAlpha(() => Intro2Label.color, x => Intro2Label.color = x, 1, 0.2f).SetDelay(0.2f).OnStart(() => MasterAudio.PlaySound("intro_02"));
         Intro2.transform.DOScale(Vector3.one, 11);
         Intro2.transform.DOLocalMove(new Vector3(0, 0, -1), 11);
 
@@ -78,7 +80,7 @@ public class Intro : MonoBehaviour
 
         DOTween.ToAlpha(() => Intro2Label.color, x => Intro2Label.color = x, 0, 0.2f);
         Intro3.DOFade(1.0f, 1);
-        DOTween.ToAlpha(() => Intro3Label.color, x => Intro3Label.color = x, 1, 0.2f).SetDelay(0.2f).OnStart(() => MasterAudio.PlaySound("intro_03"));
+        Narration = DOTween.ToAlpha(() => Intro3Label.color, x => Intro3Label.color = x, 1, 0.2f).SetDelay(0.2f).OnStart(() => MasterAudio.PlaySound("intro_03"));
         Intro3.transform.DOScale(Vector3.one, 16);
         Intro3.transform.DOLocalMove(new Vector3(0, 0, -2), 16);
 
@@ -91,7 +93,7 @@ public class Intro : MonoBehaviour
 
         DOTween.ToAlpha(() => Intro3Label.color, x => Intro3Label.color = x, 0, 0.2f);
         Intro4.DOFade(1.0f, 1);
-        DOTween.ToAlpha(() => Intro4Label.color, x => Intro4Label.color = x, 1, 0.2f).SetDelay(0.2f).OnStart(() => MasterAudio.PlaySound("intro_04"));
+        Narration = DOTween.ToAlpha(() => Intro4Label.color, x => Intro4Label.color = x, 1, 0.2f).SetDelay(0.2f).OnStart(() => MasterAudio.PlaySound("intro_04"));
         Intro4.transform.DOScale(Vector3.one, 12);
         Intro4.transform.DOLocalMove(new Vector3(0, 0, -3), 12);
 
@@ -111,6 +113,7 @@ public class Intro : MonoBehaviour
     public void Skip()
     {
         StopCoroutine("PlayIntro");
+        Narration.Kill();
         MasterAudio.StopAllOfSound("intro_01");
         MasterAudio.StopAllOfSound("intro_02");
         MasterAudio.StopAllOfSound("intro_03");

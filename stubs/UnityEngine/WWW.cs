@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly string url;
 
@@ -12,6 +12,8 @@ namespace UnityEngine
         {
             this.url = url;
         }
+
+        public void Dispose() { }
 
         // The image at the address, or null when it can't be read as one.
         public Texture2D texture

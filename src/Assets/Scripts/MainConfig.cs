@@ -28,7 +28,7 @@ public class MainConfig : MonoBehaviour {
     private void Update() {
 
         if (CheatMode) {
-            if (Input.GetKey(KeyCode.F5)) {
+            if (Input.GetKeyDown(KeyCode.F5)) {
                 Time.timeScale = Time.timeScale == 1 ? 5 : 1;
             }
         }

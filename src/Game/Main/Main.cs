@@ -130,7 +130,15 @@ public class Main : MonoBehaviour
             string json = string.Empty;
             byte[] bytes = System.IO.File.ReadAllBytes(text);
             json = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
-            JsonConvert.PopulateObject(json, SaveData);
+            try
+            {
+                JsonConvert.PopulateObject(json, SaveData);
+            }
+            catch (JsonException e)
+            { // Save corrompido (gravação interrompida): fica o que foi lido; o jogador ativo volta a ser escolhido no menu
+                Debug.LogError("save.sav could not be read whole: " + e.Message);
+                SaveData.ActivePlayerIndex = -1;
+            }
             SetFullScreen(SaveData.FullScreen);
             SetMusicVolume(SaveData.MusicVolume);
             SetSFXVolume(SaveData.SfxVolume);
@@ -231,14 +239,11 @@ public class Main : MonoBehaviour
 
     public void Save()
     {
-        if (SaveData.playerList.Count > 0)
-        {
-            main.SaveData.ActivePlayerIndex = SaveData.playerList.IndexOf(main.player);
-            string text = System.IO.Path.Combine(Application.persistentDataPath, "save.sav");
-            string _seraliazed = JsonConvert.SerializeObject(SaveData);
-            var bytes = Encoding.UTF8.GetBytes(_seraliazed);
-            File.WriteAllBytes(text, bytes);
-        }
+        main.SaveData.ActivePlayerIndex = SaveData.playerList.IndexOf(main.player);
+        string text = System.IO.Path.Combine(Application.persistentDataPath, "save.sav");
+        string _seraliazed = JsonConvert.SerializeObject(SaveData);
+        var bytes = Encoding.UTF8.GetBytes(_seraliazed);
+        File.WriteAllBytes(text, bytes);
     }
 
     public void SetFullScreen(bool _fullScreen)

@@ -42,6 +42,7 @@ public class SaveData
         _MusicVolume = MusicVolume;
         _SfxVolume = SfxVolume;
         _CustomCursor = CustomCursor;
+        _ShowHelp = ShowHelp;
 
         _CardDeck = CardDeck;
         _CardFront = CardFront;
@@ -53,6 +54,7 @@ public class SaveData
         MusicVolume = _MusicVolume;
         SfxVolume = _SfxVolume;
         CustomCursor = _CustomCursor;
+        ShowHelp = _ShowHelp;
 
         CardDeck = _CardDeck;
         CardFront = _CardFront;

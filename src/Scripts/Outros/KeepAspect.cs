@@ -13,11 +13,11 @@ public class KeepAspect : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Camera = gameObject.GetComponent<tk2dCamera>();
-		Update();
 		MinResolutionRatio = new Vector2(Main.main.RunningResolution.x * 0.8f, Main.main.RunningResolution.y * 0.8f);
 		while(MinResolutionRatio.x / MinResolutionRatio.y < MinRatio){
 			MinResolutionRatio = new Vector2(MinResolutionRatio.x, MinResolutionRatio.y - 50);
 		}
+		Update();
 	}
 
 	// Update is called once per frame

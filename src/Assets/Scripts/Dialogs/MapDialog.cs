@@ -138,6 +138,8 @@ public class MapDialog : MonoBehaviour {
 			break;
 		case 91:
 		case 92:
+		case 93:
+		case 94:
 			SfxName = "show_generic";
 			break;
 		case 101:

@@ -121,8 +121,9 @@ public class Book : MonoBehaviour {
             MasterAudio.PlaySound("sfx_glow", 1f, null, 0f, null);
         }
 
-        if (newPage.LeftIngredients.Count == 0) {
+        if (newPage.LeftIngredients.Count == 0 && Pages.Count > 1) {
             Pages.Remove(newPage);
+            Destroy(newPage.gameObject);
         }
 
         ControlPages();
@@ -140,6 +141,7 @@ public class Book : MonoBehaviour {
             -200 + (Pages.Count * 10));
 
         newPage.name = "Page" + Pages.Count;
+        newPage.PageNumber = Pages.Count;
 
         return newPage;
 
@@ -199,7 +201,7 @@ public class Book : MonoBehaviour {
                 }
             }
 
-            if (lastPage.RightIngredients.Count > lastPage.MaxIngredientRight || LastIngredient.BookItem.Chapter !=
+            if (lastPage.RightIngredients.Count > lastPage.MaxIngredientRight || LastIngredient != null && LastIngredient.BookItem.Chapter !=
                 Main.main.player.SaveData.BookItems[Main.main.player.SaveData.BookItems.Count - 1].Chapter) {
                 lastPage = NewPage();
             }
@@ -212,7 +214,7 @@ public class Book : MonoBehaviour {
 
         lastPage.AddItem(Main.main.player.SaveData.BookItems[Main.main.player.SaveData.BookItems.Count - 1], lastPage.PageNumber);
         
-        ActivePage = Pages.Count - 1;
+        ActivePage = Pages.Count;
         NeedShowBookAnimation = true;
     }
 

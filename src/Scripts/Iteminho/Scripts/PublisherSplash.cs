@@ -38,6 +38,7 @@ public class PublisherSplash : MonoBehaviour {
 			if(www.texture){
 				Splash1 = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 1.0f);
 			}
+			www.Dispose();
 		}else{
 			Texture2D _tex	 = new Texture2D(2, 2);
 			if(System.IO.File.Exists(Splash1File)){
@@ -55,6 +56,7 @@ public class PublisherSplash : MonoBehaviour {
 			if(www.texture){
 				Splash2 = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 1.0f);
 			}
+			www.Dispose();
 		}else{
 			Texture2D _tex	 = new Texture2D(2, 2);
 			if(System.IO.File.Exists(Splash2File)){
@@ -71,6 +73,7 @@ public class PublisherSplash : MonoBehaviour {
 			if(www.texture){
 				Splash3 = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f), 1.0f);
 			}
+			www.Dispose();
 		}else{
 			Texture2D _tex	 = new Texture2D(2, 2);
 			if(System.IO.File.Exists(Splash3File)){
