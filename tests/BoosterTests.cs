@@ -1,4 +1,6 @@
 // Job 10: wild cards unlock boosters; the eight boosters used and counted down; the buy form; the first mistake's offer.
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -95,6 +97,51 @@ public class BoosterTests : LevelPlayTest
         Assert.False(LevelBoosters.instance.ActiveBooster);
     }
 
+    // The cannon aims at level 2's four free cards in a shuffled order: a fair shuffle puts on average half of
+    // their six pairs (3) out of table order, a sort by a random comparer keeps most of the table order (about 2.1).
+    [Fact]
+    public void TheCannonAimsAtTheFreeCardsInAShuffledOrder()
+    {
+        PlayWithBoosters();
+        UnityEngine.Random.seed = 22;
+        List<Card> table = CardBoard.instance.Mesa;
+        int times = 100, outOfOrder = 0;
+        for (int i = 0; i < times; i++)
+        {
+            Do("click " + Bar + "cannon", "wait 0.6");
+            Card[] aim = LevelBoosters.instance.CardsBoosterVaiAfetar.ToArray();
+            Assert.Equal(4, aim.Length);
+            for (int a = 0; a < aim.Length; a++)
+                for (int b = a + 1; b < aim.Length; b++)
+                    if (table.IndexOf(aim[a]) > table.IndexOf(aim[b]))
+                        outOfOrder++;
+            Do("click Level/hud_lower/LevelBoosters/BoosterInfo/btClose", "wait 0.6");
+        }
+        Assert.InRange(outOfOrder / (double)times, 2.6, 3.4);
+    }
+
+    // Useless deck flips (no table card matches the open card) are counted against a list of four counts, three
+    // once the extra slot is unlocked: unlocked on the fourth count, the deck still flips.
+    [Fact]
+    public void TheExtraSlotUnlockedOnTheFourthCountOfUselessFlipsLeavesTheDeckFlipping()
+    {
+        PlayWithBoosters();
+        CardBoard board = CardBoard.instance;
+        for (int i = 0; i < 3; i++) // the level's first flip took the first count; these take the second (two) and third
+        {
+            board.CartaDeckVirado().CardNumber = Enumerable.Range(1, 13).First(n =>
+                board.Mesa.All(c => c.ComCartaEmCima || Math.Abs(c.CardNumber - n) != 1 && Math.Abs(c.CardNumber - n) != 12));
+            Do("click " + DeckTop(), "wait 1");
+        }
+        Assert.Equal(0, board.Stats.Mistakes);
+        Do("click " + Bar + "extraslot", "wait 0.6", Use, "wait 3");
+        int deck = board.Deck.Count;
+
+        Do("click " + DeckTop(), "wait 1");
+        Assert.Equal(deck - 2, board.Deck.Count);
+        Assert.Equal(2, board.DeckVirado2.Count);
+    }
+
     [Theory]
     [InlineData(1000, "btBuy1", 1, 850)]
     [InlineData(1000, "btBuy2", 2, 720)]
@@ -114,6 +161,22 @@ public class BoosterTests : LevelPlayTest
         Assert.Equal(bought == 0, Active("formBuyBooster"));
         Assert.Equal(bought == 0 ? Vector3.one : Vector3.zero,
             Find("formBuyBooster/" + button + "/SpriteCoin/labelNotEnoughCoins").transform.localScale);
+    }
+
+    // The gold a purchase uses rises from the booster and fades; the popup comes back from the pool readable.
+    [Fact]
+    public void ASecondPurchaseShowsTheGoldItUsedAgain()
+    {
+        Begin(4, false, p =>
+        {
+            p.PlayerHelp.WaterFire = p.Boosters.ShuffleUnlocked = p.Boosters.JokerUnlocked = true;
+            p.Gold = 1000;
+        });
+        Do("click " + Bar + "shuffle", "wait 0.6", "click formBuyBooster/btBuy1", "wait 3.5");
+        Do("click " + Bar + "joker", "wait 0.6", "click formBuyBooster/btBuy1", "wait 1");
+        GoldUse used = Assert.Single(Find("PoolLevel").GetComponentsInChildren<GoldUse>());
+        Assert.Equal("250", used.label.text);
+        Assert.Equal(1f, used.label.color.a);
     }
 
     [Fact]

@@ -7,14 +7,15 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// The level scene for a player on a level who has seen every help (the helps are job 9's); the cards are random,
-// so a test reads them and sets the open card's number (the game's own object) where a rule needs one.
+// The level scene (or the editor's, whose Test leads to it) for a player on a level who has seen every help (the
+// helps are job 9's); the cards are random, so a test reads them and sets the open card's number (the game's own
+// object) where a rule needs one.
 public abstract class LevelTest : GameTest
 {
     protected static CardBoard Board { get { return CardBoard.instance; } }
     protected static Card Open { get { return CardBoard.instance.CartaDeckVirado(); } }
 
-    protected string Play(int level, bool debug = false, System.Action<PlayerSaveData> player = null)
+    protected string Play(int level, bool debug = false, System.Action<PlayerSaveData> player = null, string scene = "level")
     {
         SaveData save = Save("Ana");
         PlayerSaveData data = save.playerList[0].SaveData;
@@ -24,7 +25,7 @@ public abstract class LevelTest : GameTest
         if (player != null)
             player(data);
         File.WriteAllText(Path.Combine(Data, "save.sav"), JsonConvert.SerializeObject(save));
-        return Start("level", debug);
+        return Start(scene, debug);
     }
 
     // The uncovered face-up plain cards of the table, left to right.
@@ -208,6 +209,24 @@ public class PlayTests : LevelTest
         NextRound();
         Assert.Equal("Round 3/3", Text("labelRound"));
         Assert.Equal(24 + 3 + 2, Board.Deck.Count);
+    }
+
+    // A level from the editor's folder may have rounds up to f: clearing round f ends the level.
+    [Fact]
+    public void ClearingRoundFEndsTheLevel()
+    {
+        string levels = Path.Combine(Data, "levels");
+        Directory.CreateDirectory(levels);
+        foreach (string round in new[] { "", "b", "c", "d", "e", "f" })
+            File.WriteAllBytes(Path.Combine(levels, "011" + round + ".txt"), Resources.Load<TextAsset>("Levels/005").bytes);
+        Play(11, true, null, "editor");
+        Assert.Contains("scene level", Do("click Load", "wait 0.5", "click 011", "wait 0.5", "click Test", "wait 4"));
+        for (int round = 1; round < 6; round++)
+            NextRound(4);
+        Assert.Equal("f", Board.SubLevel);
+
+        NextRound(1);
+        Assert.True(Board.Stats.LevelCompleted);
     }
 
     [Fact]

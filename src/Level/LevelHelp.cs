@@ -52,6 +52,7 @@ public class LevelHelp : MonoBehaviour
                 });
                 ScoreCombo.instance.transform.Translate(0, 0, 550);
             };
+            return;
         }
 
         if (!Main.main.player.SaveData.PlayerHelp.HelpLowerHigherCard &&
@@ -278,6 +279,7 @@ public class LevelHelp : MonoBehaviour
             Main.main.player.SaveData.PlayerHelp.Vine = true;
             CardBoard.instance.Stats.TemVine[0].transform.Translate(0, 0, -550);
             _ = Level.instance.dialogHelp.OnHelpClosed = () => { CardBoard.instance.Stats.TemVine[0].transform.Translate(0, 0, 550); };
+            return;
         }
 
         if (!Main.main.player.SaveData.PlayerHelp.Bomb && CardBoard.instance.Stats.TemCardBomb)
@@ -289,6 +291,7 @@ public class LevelHelp : MonoBehaviour
             {
                 CardBoard.instance.Stats.TemCardBomb.frontSprite.SortingOrder = 0;
             };
+            return;
         }
 
         if (!Main.main.player.SaveData.PlayerHelp.Rocket && CardBoard.instance.Stats.TemCardRocket != null)

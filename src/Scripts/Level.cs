@@ -197,8 +197,7 @@ public class Level : MonoBehaviour
 
         if (Main.main.MainConfig.CheatMode)
             CheckSkipLevel();
-
-        if (Debug.isDebugBuild)
+        else if (Debug.isDebugBuild)
             CheckSkipLevel();
 
         if (PlayingSemNenhumDialog())
@@ -258,7 +257,7 @@ public class Level : MonoBehaviour
                 MasterAudio.PlaySound("sfx-pop");
             }
 
-            if (btEndTurn.activeSelf && CardBoard.instance.Deck.Count > 0)
+            if (btEndTurn.activeSelf && CardBoard.instance.Deck.Count > 0 && !LeanTween.isTweening(btEndTurn))
             {      
                 LeanTween.scale(btEndTurn, Vector3.zero, 0.2f).setEase(LeanTweenType.easeOutSine).setOnComplete(() => 
                 {                    
@@ -309,6 +308,8 @@ public class Level : MonoBehaviour
             CardBoard.instance.SubLevel = "e";
         else if (CardBoard.instance.SubLevel == "e")
             CardBoard.instance.SubLevel = "f";
+        else if (CardBoard.instance.SubLevel == "f")
+            CardBoard.instance.SubLevel = "g";
 
 
         if (CardBoard.instance.Load(CardBoard.instance.Level, CardBoard.instance.SubLevel, false))

@@ -37,7 +37,7 @@ public class CoinBonus : MonoBehaviour
         for (int a = 1; a <= 5; a++)
         {
             CoinBonus _coinBonus = PoolManager.Pools["level"].Spawn("CoinBonus", _pos, Quaternion.identity).GetComponent<CoinBonus>();
-            _coinBonus.Play(_value / 5, i);
+            _coinBonus.Play(_value / 5 + (a == 5 ? _value % 5 : 0), i);
             i += 0.2f;
         }
     }

@@ -104,6 +104,12 @@ namespace DG.Tweening
             return Of(targetOrId).Count > 0;
         }
 
+        // True while a LeanTween stand-in tween of the target waits its delay or runs.
+        internal static bool LeanTweening(object target)
+        {
+            return tweens.Exists(t => t.active && t.lean && ReferenceEquals(t.target, target));
+        }
+
         internal static List<Tweener> Of(object arg)
         {
             List<Tweener> list = new List<Tweener>();

@@ -58,6 +58,9 @@ public static class LeanTween
     // Sets the room for simultaneous tweens; the stand-in's list grows as needed.
     public static void init(int maxSimultaneousTweens) { }
 
+    // True while a tween of the object waits its delay or runs.
+    public static bool isTweening(GameObject gameObject) { return DOTween.LeanTweening(gameObject); }
+
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time)
     {
         Transform t = gameObject.transform;

@@ -217,7 +217,7 @@ public class LevelBoosters : MonoBehaviour
 					        }
 				        }
 			        }
-			        ItensPosicao.Sort(delegate(Card a, Card b) { return  UnityEngine.Random.Range(-10,10); });
+			        ItensPosicao = ItensPosicao.OrderBy(c => UnityEngine.Random.value).ToList();
 			        foreach (Card card in ItensPosicao)
 			        {
 				        CardsBoosterVaiAfetar.Add(card);

@@ -352,13 +352,13 @@ public class Card : MonoBehaviour {
         }
 
         if (CardPosition == CardPosition.DeckPowerUps) {
-            if (CardBoard.instance.FocusedCard == this && !DOTween.IsTweening(this)) {
+            if (CardBoard.instance.FocusedCard == this && !DOTween.IsTweening(transform)) {
                 transform.Translate(0, Time.deltaTime * 100, 0);
                 if (transform.localPosition.y > 30)
                     transform.localPosition = new Vector3(transform.localPosition.x, 30, transform.localPosition.z);
             }
             else {
-                if (transform.localPosition.x != 0 && !DOTween.IsTweening(this)) {
+                if (transform.localPosition.x != 0 && !DOTween.IsTweening(transform)) {
                     transform.Translate(0, -Time.deltaTime * 100, 0);
                     if (transform.localPosition.y < 0)
                         transform.localPosition = new Vector3(transform.localPosition.x, 0, transform.localPosition.z);
@@ -474,6 +474,7 @@ public class Card : MonoBehaviour {
                 }
                 break;
             case CardType.CoinCard:
+                GetComponent<Collider>().enabled = false;
                 Main.main.player.SaveData.LevelItemsFound.Add(Main.main.player.SaveData.ActiveLevel + "_" + (int) transform.position.x + "_" + (int) transform.position.y + "_" + Info.CardType.ToString());
                 CoinBonus.Spawn(50, transform.position);
                 transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() => {
@@ -1040,7 +1041,7 @@ public class Card : MonoBehaviour {
         if (Info.CardType != CardType.Card && Info.CardType != CardType.Bomb && Info.CardType != CardType.RocketLeft && Info.CardType != CardType.RocketDown && Info.CardType != CardType.RocketRight && Info.CardType != CardType.RocketUp)
             return;
         if (ComCartaEmCima) {
-            if (CartasEmCima.Count > 1 || CartasEmCima[0].Info.CardType != CardType.Bomb)
+            if (CartasEmCima.Count > 1 || CartasEmCima.Count == 1 && CartasEmCima[0].Info.CardType != CardType.Bomb)
                 return;
         }
 

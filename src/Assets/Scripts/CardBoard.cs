@@ -534,6 +534,7 @@ public class CardBoard : MonoBehaviour {
 			2,
 			1
 		};
+		instance.CartasSemUtilidadeAVerificar %= instance.CartasSemUtilizadaAVerificarLista.Length;
 		instance.Deck2LockedSprite.transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack);
 		if (instance.Deck.Count > 1) {
 			instance.Deck[instance.Deck.Count - 2].FlipToDeckVirado(2);

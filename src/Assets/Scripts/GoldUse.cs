@@ -19,6 +19,7 @@ public class GoldUse : MonoBehaviour
 	public void Animate()
 	{
 		label.faceColor = new Color(label.color.r,label.color.g,label.color.b,1);
+		label.color = new Color(label.color.r,label.color.g,label.color.b,1);
 		GetComponent<tk2dSprite>().color = Color.white;
 
 		transform.localScale = Vector3.zero;

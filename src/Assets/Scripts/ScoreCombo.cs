@@ -38,6 +38,7 @@ public class ScoreCombo : MonoBehaviour {
 		if(ComboLabelValue != CardBoard.instance.Stats.CardsCombo)
 		{
 			ComboLabelValue = CardBoard.instance.Stats.CardsCombo;
+			ComboLabel.transform.DOComplete();
 			ComboLabel.transform.DOScale(new Vector3(1.1f,1.1f,1.1f), 0.15f).SetLoops(2,LoopType.Yoyo).SetEase(Ease.OutBack);
 		}
 

@@ -22,7 +22,7 @@ public class formTryBooster : MonoBehaviour {
 	{
 		Booster.transform.Translate(0,0,500);
 
-		DOTween.Kill(ArrowHelp);
+		DOTween.Kill(ArrowHelp.transform);
 	}
 
 	public void Show(LevelBooster _Booster, bool Mistake, float _Delay)
