@@ -156,7 +156,7 @@ public class EditorTests : GameTest
         Start("editor", true);
         Directory.CreateDirectory(Levels(""));
         foreach (string file in new[] { "002.cfg.txt", "002.txt" })
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", file), Levels(file));
+            File.WriteAllBytes(Levels(file), Resources.Load<TextAsset>("Levels/" + file.Replace(".txt", "")).bytes);
         Assert.True(CardBoard.instance.Load(2));
         Do("press Table", "hover Round2", "wait 0.1", "release");
         Assert.Contains(SelectionArea.instance.CardsInSelection, c => c.Info.CardType == CardType.Bomb);

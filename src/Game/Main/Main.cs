@@ -135,7 +135,8 @@ public class Main : MonoBehaviour
                 JsonConvert.PopulateObject(json, SaveData);
             }
             catch (JsonException e)
-            { // Save corrompido (gravação interrompida): fica o que foi lido; o jogador ativo volta a ser escolhido no menu
+            {
+                // Save corrompido (gravação interrompida): fica o que foi lido; o jogador ativo volta a ser escolhido no menu
                 Debug.LogError("save.sav could not be read whole: " + e.Message);
                 SaveData.ActivePlayerIndex = -1;
             }
