@@ -81,12 +81,11 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object clone = EngineHost.Clone(original, t =>
+            return EngineHost.Clone(original, t =>
             {
                 t.position = position;
                 t.rotation = rotation;
             });
-            return clone;
         }
 
         public static T Instantiate<T>(T original) where T : Object
