@@ -359,8 +359,7 @@ namespace UnityEngine
             {
                 if (mb.started || !mb.live || mb.destroyed || mb.gameObject.destroyPending) continue;
                 mb.started = true;
-                object result = Call(mb, "Start");
-                IEnumerator routine = result as IEnumerator;
+                IEnumerator routine = Call(mb, "Start") as IEnumerator;
                 if (routine != null) StartCoroutine(mb, routine, "Start");
             }
         }
