@@ -487,11 +487,11 @@ namespace UnityEngine
                 c.Stop();
                 return;
             }
-            object y = c.routine.Current;
-            c.wait = y;
-            WaitForSeconds w = y as WaitForSeconds;
+            object yielded = c.routine.Current;
+            c.wait = yielded;
+            WaitForSeconds w = yielded as WaitForSeconds;
             if (w != null) c.resumeAt = time + w.seconds;
-            IEnumerator nested = y as IEnumerator;
+            IEnumerator nested = yielded as IEnumerator;
             if (nested != null) c.wait = StartCoroutine(c.owner, nested, null);
         }
 
