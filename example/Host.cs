@@ -268,11 +268,11 @@ public static class Host
     // Writes to the console and keeps a copy.
     class Tee : TextWriter
     {
-        readonly TextWriter a, b;
-        public Tee(TextWriter a, TextWriter b) { this.a = a; this.b = b; }
-        public override Encoding Encoding { get { return a.Encoding; } }
-        public override void Write(char value) { a.Write(value); b.Write(value); }
-        public override void Write(string value) { a.Write(value); b.Write(value); }
-        public override void Flush() { a.Flush(); }
+        readonly TextWriter console, copy;
+        public Tee(TextWriter console, TextWriter copy) { this.console = console; this.copy = copy; }
+        public override Encoding Encoding { get { return console.Encoding; } }
+        public override void Write(char value) { console.Write(value); copy.Write(value); }
+        public override void Write(string value) { console.Write(value); copy.Write(value); }
+        public override void Flush() { console.Flush(); }
     }
 }
