@@ -1,4 +1,4 @@
-// Job 10: wild cards unlock boosters; the eight boosters used and counted down; the buy form; the first mistake's offer.
+// Wild cards unlock boosters; the eight boosters used and counted down; the buy form; the first mistake's offer.
 using System;
 using System.Collections.Generic;
 using System.Linq;

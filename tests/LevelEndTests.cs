@@ -1,4 +1,4 @@
-// Job 8: the level's end (completed form, progress recorded and saved, next level, ingredient; failed form).
+// The level's end (completed form, progress recorded and saved, next level, ingredient; failed form).
 using System.Linq;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 11: the level's menu (options, hide HUD, map) and the cheat keys G and N.
+// The level's menu (options, hide HUD, map) and the cheat keys G and N.
 using Xunit;
 
 public class LevelMenuTests : LevelPlayTest

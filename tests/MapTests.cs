@@ -1,4 +1,4 @@
-// Job 5: the map (stones, selecting and playing, story dialogs, the book, menu, the demo limit, the ending).
+// The map (stones, selecting and playing, story dialogs, the book, menu, the demo limit, the ending).
 using TMPro;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 2 to 4: players, options, quit, credits, and Play from the main menu (intro the first time, then the map).
+// Players, options, quit, credits, and Play from the main menu (intro the first time, then the map).
 using System.Linq;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 6: playing a level (table and deck, the match rule, score, mistakes, combos, rounds, stars, End Turn).
+// Playing a level (table and deck, the match rule, score, mistakes, combos, rounds, stars, End Turn).
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 // The level scene (or the editor's, whose Test leads to it) for a player on a level who has seen every help (the
-// helps are job 9's); the cards are random, so a test reads them and sets the open card's number (the game's own
+// helps are SpecialCardTests'); the cards are random, so a test reads them and sets the open card's number (the game's own
 // object) where a rule needs one.
 public abstract class LevelTest : GameTest
 {

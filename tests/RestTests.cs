@@ -1,4 +1,4 @@
-// Job 14: the cursor follows the mouse, Glow pulses, FPSDisplay draws its line, KeepAspect holds the window's ratio.
+// The cursor follows the mouse, Glow pulses, FPSDisplay draws its line, KeepAspect holds the window's ratio.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

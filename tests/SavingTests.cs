@@ -1,4 +1,4 @@
-// Job 13: save.sav holds the settings and every player's progress; Main.Save and losing focus write it; a restart reads it.
+// save.sav holds the settings and every player's progress; Main.Save and losing focus write it; a restart reads it.
 using System.IO;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 9: the special cards of the shipped levels 2 to 4 (bomb, rockets, coin card, key and lock, hammer and rock,
+// The special cards of the shipped levels 2 to 4 (bomb, rockets, coin card, key and lock, hammer and rock,
 // water and fire, root, fixed cards) and their helps on first sight.
 using System;
 using System.IO;
@@ -8,7 +8,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// A level played by a saved player who has seen only the deck and task tutorials (job 9 shows the others).
+// A level played by a saved player who has seen only the deck and task tutorials (SpecialCardTests shows the others).
 public abstract class LevelPlayTest : LevelTest
 {
     protected PlayerSaveData Begin(int level, bool debug = false, Action<PlayerSaveData> set = null)

@@ -1,4 +1,4 @@
-// Job 7: the level's tasks on the task board (texts counting, completion with jingle and bonus, failing, no mistakes).
+// The level's tasks on the task board (texts counting, completion with jingle and bonus, failing, no mistakes).
 using System.Linq;
 using System.Reflection;
 using Xunit;
