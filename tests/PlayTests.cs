@@ -15,15 +15,15 @@ public abstract class LevelTest : GameTest
     protected static CardBoard Board { get { return CardBoard.instance; } }
     protected static Card Open { get { return CardBoard.instance.CartaDeckVirado(); } }
 
-    protected string Play(int level, bool debug = false, System.Action<PlayerSaveData> player = null, string scene = "level")
+    protected string Play(int level, bool debug = false, System.Action<PlayerSaveData> set = null, string scene = "level")
     {
         SaveData save = Save("Ana");
         PlayerSaveData data = save.playerList[0].SaveData;
         data.ActiveLevel = level;
         foreach (FieldInfo help in typeof(PlayerHelp).GetFields())
             help.SetValue(data.PlayerHelp, true);
-        if (player != null)
-            player(data);
+        if (set != null)
+            set(data);
         File.WriteAllText(Path.Combine(Data, "save.sav"), JsonConvert.SerializeObject(save));
         return Start(scene, debug);
     }
