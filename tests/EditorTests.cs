@@ -56,8 +56,7 @@ public class EditorTests : GameTest
         Assert.Equal(round1, Table());
         Assert.Equal("base_yellow", Find<tk2dSlicedSprite>("Round2").CurrentSprite.name);
 
-        string said = Do("click Test", "wait 3");
-        Assert.Contains("scene level", said);
+        Assert.Contains("scene level", Do("click Test", "wait 3"));
         Assert.Equal("Level 5", Find<TextMeshPro>("labelLevel").text);
         Assert.True(Find("btEditor").activeInHierarchy);
         Assert.Equal(round1.Select(t => t.Split(' ')[0]), Table().Select(t => t.Split(' ')[0]));
