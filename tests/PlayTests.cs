@@ -1,4 +1,4 @@
-// Job 6: playing a level (table and deck, the match rule, score, mistakes, combos, rounds, stars, End Turn).
+// Playing a level (table and deck, the match rule, score, mistakes, combos, rounds, stars, End Turn).
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,22 +8,22 @@ using UnityEngine;
 using Xunit;
 
 // The level scene (or the editor's, whose Test leads to it) for a player on a level who has seen every help (the
-// helps are job 9's); the cards are random, so a test reads them and sets the open card's number (the game's own
+// helps are SpecialCardTests'); the cards are random, so a test reads them and sets the open card's number (the game's own
 // object) where a rule needs one.
 public abstract class LevelTest : GameTest
 {
     protected static CardBoard Board { get { return CardBoard.instance; } }
     protected static Card Open { get { return CardBoard.instance.CartaDeckVirado(); } }
 
-    protected string Play(int level, bool debug = false, System.Action<PlayerSaveData> player = null, string scene = "level")
+    protected string Play(int level, bool debug = false, System.Action<PlayerSaveData> set = null, string scene = "level")
     {
         SaveData save = Save("Ana");
         PlayerSaveData data = save.playerList[0].SaveData;
         data.ActiveLevel = level;
         foreach (FieldInfo help in typeof(PlayerHelp).GetFields())
             help.SetValue(data.PlayerHelp, true);
-        if (player != null)
-            player(data);
+        if (set != null)
+            set(data);
         File.WriteAllText(Path.Combine(Data, "save.sav"), JsonConvert.SerializeObject(save));
         return Start(scene, debug);
     }
